@@ -1,0 +1,13 @@
+namespace TelleBex.Enums;
+
+/// <summary>
+/// Tags each output line so the displayer can show kinds differently.
+/// </summary>
+public enum ConsoleOutputType
+{
+	NormalOutput,
+	Error,
+	CommandToExecute,
+	Debug,
+	Message
+}

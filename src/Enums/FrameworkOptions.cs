@@ -1,0 +1,18 @@
+namespace TelleBex.Enums
+{
+    /// <summary>
+    /// Values are explicit; Other and None stay outside the listed frameworks' range.
+    /// </summary>
+    internal enum FrameworkOptions
+    {
+        NetCoreApp2dot0 = 1,
+        NetCoreApp2dot1 = 2,
+        NetCoreApp3dot0 = 3,
+        NetCoreApp3dot1 = 4,
+        NetStandard2dot0 = 5,
+        NetStandard2dot1 = 6,
+        Net5dot0 = 7,
+        Other = 9000,
+        None = 9001
+    }
+}

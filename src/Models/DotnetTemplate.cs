@@ -1,0 +1,355 @@
+using TelleBex.Enums;
+using TelleBex.Helpers;
+using TelleBex.Helpers.Extensions;
+using TelleBex.Models.Commands;
+using TelleBex.Models.TemplateOptions;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace TelleBex.Models
+{
+    /// <summary>
+    /// A template listed by "dotnet new", built either from the template list table or from a
+    /// pack's uninstall listing; options load lazily from the template's help output.
+    /// </summary>
+    class DotnetTemplate
+    {
+        #region Properties
+        public string Name { get; set; }
+        public string ShortName { get; set; }
+        public List<DotnetLanguage> Languages { get; set; }
+        public List<string> Tags { get; set; }
+        public List<DotnetTemplateOption> Options { get; set; }
+        #endregion
+
+
+        #region Constructor
+        public DotnetTemplate()
+        {
+            Options = new List<DotnetTemplateOption>();
+            Languages = new List<DotnetLanguage>();
+        }
+        #endregion
+
+
+        #region Helper Properties
+        /// <summary>
+        /// An empty options list counts as not loaded, so a template whose help yields no options
+        /// runs the help command again on every request.
+        /// </summary>
+        public bool HasLoadedOptions { get { return Options != null && Options.Count > 0; } }
+        public string NameWithLanguages
+        {
+            get
+            {
+                if (Languages == null || Languages.Count == 0)
+                {
+                    return Name;
+                }
+                string languages = string.Join(", ", Languages.Select(x => x.Name).ToList());
+                return $"{Name} | Languages: {languages}";
+            }
+        }
+        #endregion
+
+
+        #region Methods
+        /// <summary>
+        /// Only fills Options when none are loaded yet; calling it again after a successful load
+        /// does no work.
+        /// </summary>
+        public async Task InitializeOptions()
+        {
+            if (!HasLoadedOptions)
+            {
+                Options = await LoadOptionsForTemplate(this);
+            }
+        }
+        #endregion
+
+
+        #region Static Methods
+        /// <summary>
+        /// Gets all available templates for this new project dialog.
+        /// </summary>
+        public static async Task<List<DotnetTemplate>> GetAvailableTemplates(TemplateType templateType = TemplateType.All, bool shouldRemoveSln = false)
+        {
+            List<DotnetTemplate> templates = new List<DotnetTemplate>();
+            NewCmd cmd = new NewCmd
+            {
+                ShouldListTemplates = true,
+                TemplateListType = templateType,
+                ShouldPrintHelp = false
+            };
+            CommandResult commandResult = await CommandRunner.RunDotnetCommand(cmd);
+
+            if (commandResult.Code == 0)
+            {
+                // Splits on Environment.NewLine only, so output with bare "\n" line endings would
+                // arrive as a single line and yield no templates.
+                string[] lines = commandResult.Output.Split(Environment.NewLine);
+                bool shouldStartReadingItems = false;
+                bool didReadRequiredFlag = false;
+                for (int i = 0; i < lines.Length; i++)
+                {
+                    string line = lines[i];
+                    if (!shouldStartReadingItems)
+                    {
+                        if (line.StartsWith("Templates"))
+                        {
+                            didReadRequiredFlag = true;
+                        }
+                        // The dashed rule only starts the rows after a line beginning "Templates"
+                        // has been seen, so rules printed earlier are ignored.
+                        if (line.StartsWith("---------") && didReadRequiredFlag)
+                        {
+                            shouldStartReadingItems = true;
+                        }
+                    }
+                    else if (!line.StartsWith("   "))
+                    {
+                        // Columns are separated by runs of two or more spaces, so single spaces
+                        // inside a name survive: "Console Application  console  [C#],F#
+                        // Common/Console" gives four sections.
+                        List<string> sections = line.Split(new[] { "  " }, StringSplitOptions.RemoveEmptyEntries).Select(s => s.Trim()).Where(x => !String.IsNullOrWhiteSpace(x)).ToList();
+                        // Four sections means name, short name, languages and tags; three means
+                        // the languages column is empty and the last section is tags. Any other
+                        // count is dropped.
+                        if (sections.Count == 4)
+                        {
+                            List<DotnetLanguage> languages = new List<DotnetLanguage>();
+                            string[] languageSections = sections[2].Trim().Split(',');
+                            foreach (var template in languageSections)
+                            {
+                                // The bracketed language is the default one, e.g. "[C#]" gives
+                                // Name "C#" with IsDefault true.
+                                bool isDefault = template.Contains("[");
+                                string name = template.Trim().Replace("[", "").Replace("]", "");
+                                DotnetLanguage language = new DotnetLanguage
+                                {
+                                    Name = name,
+                                    IsDefault = isDefault
+                                };
+                                languages.Add(language);
+                            }
+                            languages = languages.OrderBy(x => x.Name).ToList();
+                            templates.Add(new DotnetTemplate
+                            {
+                                Name = sections[0].Trim(),
+                                ShortName = sections[1].Trim(),
+                                Languages = languages,
+                                Tags = new List<string>(sections[3].Trim().Split('/'))
+                            });
+                        }
+                        else if (sections.Count == 3)
+                        {
+                            templates.Add(new DotnetTemplate
+                            {
+                                Name = sections[0].Trim(),
+                                ShortName = sections[1].Trim(),
+                                Languages = new List<DotnetLanguage>(),
+                                Tags = new List<string>(sections[2].Trim().Split('/'))
+                            });
+                        }
+                    }
+                }
+            }
+            // Drops the template with short name "sln" when the caller asks for it.
+            if (shouldRemoveSln)
+            {
+                templates = templates.Where(x => x.ShortName != "sln").ToList();
+            }
+
+            return templates.OrderBy(x => x.Name).ToList();
+        }
+
+
+        /// <summary>
+        /// Splits "value - description" on '-'; anything that does not split into exactly two
+        /// parts, such as a value that itself holds a hyphen, uses the whole line for both value
+        /// and description.
+        /// </summary>
+        private static DropdownItem ParseDropdownItemLine(string line)
+        {
+            List<string> lines = Utilities.SplitStringAndRemoveEmptyElements(line, '-');
+            if (lines.Count == 2)
+            {
+                return new DropdownItem(lines[0], lines[1]);
+            }
+            return new DropdownItem(line, line);
+        }
+
+        /// <summary>
+        /// Runs the template's help and reads the option list after the "Options:" header. Returns
+        /// the already loaded options without running anything when some exist.
+        /// </summary>
+        public static async Task<List<DotnetTemplateOption>> LoadOptionsForTemplate(DotnetTemplate template)
+        {
+            if (template.HasLoadedOptions)
+            {
+                return template.Options;
+            }
+
+            List<DotnetTemplateOption> options = new List<DotnetTemplateOption>();
+
+            NewCmd cmd = new NewCmd
+            {
+                TemplateName = template.ShortName,
+                ShouldPrintHelp = true
+            };
+            CommandResult commandResult = await CommandRunner.RunDotnetCommand(cmd);
+
+            if (commandResult.Code == 0)
+            {
+                string[] lines = commandResult.Output.Split(Environment.NewLine);
+                bool shouldReadOptions = false;
+                bool didReadAuthor = false;
+                DotnetTemplateOption? currentOption = null;
+                bool shouldParseDescription = false;
+                List<string> currentFlags = new List<string> { };
+                string currentDescription = "";
+                for (int i = 0; i < lines.Length; i++)
+                {
+                    string line = lines[i].Trim();
+                    if (!string.IsNullOrWhiteSpace(line))
+                    {
+                        // The footnote explaining the default marker is skipped so it is not taken
+                        // as a dropdown item.
+                        if (line.StartsWith("* Indicates the value used")) { continue; }
+                        if (!shouldReadOptions)
+                        {
+                            if (line.StartsWith("Author:"))
+                            {
+                                didReadAuthor = true;
+                            }
+                            else
+                            {
+                                // "Options:" only starts the option section once the "Author:"
+                                // line has been seen.
+                                if (didReadAuthor && line.StartsWith("Options:"))
+                                {
+                                    shouldReadOptions = true;
+                                }
+                            }
+                        }
+                        else
+                        {
+                            // Parsing alternates: a flag line beginning "-" sets flags and
+                            // description, then the next line gives the type and creates the
+                            // option.
+                            if (!shouldParseDescription)
+                            {
+                                if (line.StartsWith("-"))
+                                {
+                                    // Flags and description are split on double spaces; with any
+                                    // count other than two, the option is created with no flags
+                                    // and an empty description.
+                                    List<string> @params = Utilities.SplitStringAndRemoveEmptyElements(line, "  ");
+                                    if (@params.Count == 2)
+                                    {
+                                        currentFlags = Utilities.SplitStringAndRemoveEmptyElements(@params[0], '|');
+                                        // Double hyphens in the description are replaced with
+                                        // non-breaking hyphens so the text is not wrapped in the
+                                        // middle of a flag.
+                                        currentDescription = @params[1].Trim().Replace("--", "‑‑");
+                                    }
+                                    else
+                                    {
+                                        currentFlags = new List<string> { };
+                                        currentDescription = "";
+                                    }
+                                    shouldParseDescription = true;
+                                }
+                                else if (line.StartsWith("Default:"))
+                                {
+                                    // "Default:" lines apply to the option created last; the
+                                    // checkbox default is true unless the first part of
+                                    // "true/false" contains "false".
+                                    if (currentOption is DotnetTemplateOptionText)
+                                    {
+                                        string output = line.Split("Default:")[1].Trim();
+                                        (currentOption as DotnetTemplateOptionText).DefaultValue = output;
+                                        (currentOption as DotnetTemplateOptionText).Watermark = output;
+                                    }
+                                    else if (currentOption is DotnetTemplateOptionCheckbox)
+                                    {
+                                        // default:  true/false
+                                        string[] checkboxLines = line.Replace("Default:", "").Trim().Split("/");
+                                        if (checkboxLines.Length >= 1)
+                                        {
+                                            bool didSetCheckboxValue = !checkboxLines[0].Contains("false");
+                                            (currentOption as DotnetTemplateOptionCheckbox).DefaultValue = didSetCheckboxValue;
+                                            (currentOption as DotnetTemplateOptionCheckbox).Value = didSetCheckboxValue;
+                                        }
+                                    }
+                                    else if (currentOption is DotnetTemplateOptionDropdown)
+                                    {
+                                        (currentOption as DotnetTemplateOptionDropdown).DefaultValue = line.Split("Default:")[1].Trim();
+                                    }
+                                }
+                                else
+                                {
+                                    // Any other line after an option belongs to a dropdown, as one
+                                    // more choice.
+                                    if (currentOption != null && currentOption is DotnetTemplateOptionDropdown)
+                                    {
+                                        (currentOption as DotnetTemplateOptionDropdown).Items.Add(ParseDropdownItemLine(line));
+                                    }
+                                }
+                            }
+                            else // generate an option
+                            {
+                                // Only text, string and bool types get their own controls; any
+                                // other type line becomes a dropdown whose first item is parsed
+                                // from that type line.
+                                if (line.StartsWith("text") || line.StartsWith("string"))
+                                {
+                                    currentOption = new DotnetTemplateOptionText
+                                    {
+                                        Flags = currentFlags,
+                                        Description = currentDescription,
+                                        IsOptional = line.Contains("Optional")
+                                    };
+                                }
+                                else if (line.StartsWith("bool"))
+                                {
+                                    currentOption = new DotnetTemplateOptionCheckbox
+                                    {
+                                        Flags = currentFlags,
+                                        Description = currentDescription,
+                                        IsOptional = line.Contains("Optional")
+                                    };
+                                }
+                                else
+                                {
+                                    currentOption = new DotnetTemplateOptionDropdown
+                                    {
+                                        Flags = currentFlags,
+                                        Description = currentDescription
+                                    };
+                                    (currentOption as DotnetTemplateOptionDropdown).Items.Add(ParseDropdownItemLine(line));
+                                }
+                                options.Add(currentOption);
+                                shouldParseDescription = false;
+                            }
+                        }
+                    }
+                }
+            }
+
+            // Dropdown items are sorted once every option line has been read.
+            foreach (DotnetTemplateOption option in options)
+            {
+                if (option is DotnetTemplateOptionDropdown)
+                {
+                    (option as DotnetTemplateOptionDropdown).SortItems();
+                }
+            }
+
+            return options.OrderBy(x => x.Name).ToList();
+        }
+        #endregion
+    }
+}

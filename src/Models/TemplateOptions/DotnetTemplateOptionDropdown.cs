@@ -1,0 +1,80 @@
+using Dahomey.Json.Attributes;
+using TelleBex.Enums;
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Text.Json.Serialization;
+
+namespace TelleBex.Models.TemplateOptions
+{
+    /// <summary>
+    /// Value the template option takes from a fixed list. Only the chosen item is serialized; the
+    /// list and default are rebuilt elsewhere.
+    /// </summary>
+    [JsonDiscriminator(JsonDiscriminators.DotnetTemplateOptionDropdown)]
+    class DotnetTemplateOptionDropdown : DotnetTemplateOption
+    {
+        private string _defaultValue;
+        private ObservableCollection<DropdownItem> _items;
+        private DropdownItem _selectedValue;
+        [JsonIgnore]
+        public string DefaultValue
+        {
+            get { return _defaultValue; }
+            set
+            {
+                // Setting the default also selects the matching item, so assign Items before
+                // DefaultValue when the default should be preselected. With no match, or Items
+                // null, SelectedValue becomes null.
+                _defaultValue = value; SelectedValue = Items?.Where(x => x.Value == value)
+                                                             .FirstOrDefault();
+            }
+        }
+
+        [JsonIgnore]
+        public ObservableCollection<DropdownItem> Items
+        {
+            get { return _items; }
+            set { _items = value; NotifyPropertyChanged("Items"); }
+        }
+
+        public DropdownItem SelectedValue
+        {
+            get { return _selectedValue; }
+            set { _selectedValue = value; NotifyPropertyChanged("SelectedValue"); }
+        }
+
+        public DotnetTemplateOptionDropdown() : base()
+        {
+            DefaultValue = "";
+            Items = new ObservableCollection<DropdownItem>();
+        }
+
+        public DotnetTemplateOptionDropdown(string name): base(name)
+        {
+            DefaultValue = "";
+            Items = new ObservableCollection<DropdownItem>();
+        }
+
+        public override string GetCLIOutput(bool useMSBuildFormat = false)
+        {
+            // An option is emitted only when the choice differs from the default, so a null
+            // SelectedValue throws here once Flags is non-empty.
+            if (Flags.Count > 0 && SelectedValue.Value != DefaultValue)
+            {
+                if (useMSBuildFormat)
+                    return GetMSBuildOutput(SelectedValue.Value);
+                return $" {Flags.Last()} {SelectedValue.Value}";
+            }
+
+            return "";
+        }
+
+        public void SortItems()
+        {
+            // Replaces the collection rather than sorting in place, so bindings see one Items
+            // change; SelectedValue keeps its reference.
+            Items = new ObservableCollection<DropdownItem>(Items.OrderBy(x => x.Description));
+        }
+    }
+}

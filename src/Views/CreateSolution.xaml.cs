@@ -1,0 +1,12 @@
+namespace TelleBex.Views {
+    using System.Windows.Controls;
+
+    public partial class CreateSolution : UserControl {
+        /// <summary>
+        /// Layout and bindings come from the XAML; this class adds no logic of its own.
+        /// </summary>
+        public CreateSolution() {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using TelleBex.Helpers;
+using ModernWpf;
+using System.Diagnostics;
+using System.Windows;
+using ModernWpf.Controls;
+using ModernWpf.Media.Animation;
+using Microsoft.Win32;
+
+namespace TelleBex.Views
+{
+    /// <summary>
+    /// Interaction logic for InstallDotnetCore.xaml
+    /// </summary>
+    public partial class InstallDotnetCore : Window
+    {
+        public InstallDotnetCore()
+        {
+            InitializeComponent();
+            this.IsInstalledOnClose = false;
+        }
+
+        public bool IsInstalledOnClose { get; set; }
+
+        private void DownloadDotnetCore(object sender, RoutedEventArgs e)
+        {
+            Process.Start("https://dotnet.microsoft.com/download");
+        }
+
+        /// <summary>
+        /// Keeps the window open when the check fails, so the user can install and verify again;
+        /// the caller reads IsInstalledOnClose afterwards.
+        /// </summary>
+        private async void VerifyInstall(object sender, RoutedEventArgs e)
+        {
+            IsInstalledOnClose = await Utilities.DoesDotnetExist();
+            if (IsInstalledOnClose)
+            {
+                Close();
+            }
+        }
+    }
+
+}

@@ -1,0 +1,12 @@
+namespace TelleBex.Views.ProjectTabs {
+    using System.Windows.Controls;
+
+    public partial class Clean : UserControl {
+        /// <summary>
+        /// Layout and bindings come from the XAML; this class adds no logic of its own.
+        /// </summary>
+        public Clean() {
+            InitializeComponent();
+        }
+    }
+}
