@@ -39,3 +39,5 @@ using System.Windows;
 //
 [assembly: AssemblyVersion("1.12.1.0")]
 [assembly: AssemblyFileVersion("1.12.1.0")]
+
+[assembly: InternalsVisibleTo("TelleBex.Tests")]

@@ -26,3 +26,36 @@ namespace TelleBex.Helpers
     }
 
 }
+
+namespace TelleBex.Helpers
+{
+    /// <summary>
+    /// Runs the given action with the command parameter; canExecute defaults to always true.
+    /// </summary>
+    public class RelayCommand<T> : System.Windows.Input.ICommand
+    {
+        private readonly Action<T> _execute;
+        private readonly Func<T, bool> _canExecute;
+
+        public RelayCommand(Action<T> execute)
+            : this(execute, null)
+        {
+        }
+
+        public RelayCommand(Action<T> execute, Func<T, bool> canExecute)
+        {
+            _execute = execute;
+            _canExecute = canExecute;
+        }
+
+        public event EventHandler CanExecuteChanged
+        {
+            add => System.Windows.Input.CommandManager.RequerySuggested += value;
+            remove => System.Windows.Input.CommandManager.RequerySuggested -= value;
+        }
+
+        public bool CanExecute(object parameter) => _canExecute == null || _canExecute(parameter is T value ? value : default);
+
+        public void Execute(object parameter) => _execute?.Invoke(parameter is T value ? value : default);
+    }
+}

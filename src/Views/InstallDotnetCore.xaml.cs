@@ -1,9 +1,7 @@
 using TelleBex.Helpers;
-using ModernWpf;
 using System.Diagnostics;
 using System.Windows;
 using ModernWpf.Controls;
-using ModernWpf.Media.Animation;
 using Microsoft.Win32;
 
 namespace TelleBex.Views
@@ -23,7 +21,7 @@ namespace TelleBex.Views
 
         private void DownloadDotnetCore(object sender, RoutedEventArgs e)
         {
-            Process.Start("https://dotnet.microsoft.com/download");
+            Process.Start(new ProcessStartInfo("https://dotnet.microsoft.com/download") { UseShellExecute = true });
         }
 
         /// <summary>

@@ -18,5 +18,9 @@ namespace TelleBex.Models.Commands
         /// Only commands that stay silent get true here.
         /// </summary>
         public virtual bool RunSilently => true;
+        /// <summary>
+        /// True runs the command elevated.
+        /// </summary>
+        public virtual bool RunAsAdmin => false;
     }
 }
