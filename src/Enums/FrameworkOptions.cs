@@ -11,7 +11,11 @@ namespace TelleBex.Enums
         NetCoreApp3dot1 = 4,
         NetStandard2dot0 = 5,
         NetStandard2dot1 = 6,
-        Net5dot0 = 7,
+        Net50 = 7,
+        Net60 = 8,
+        Net70 = 9,
+        Net80 = 10,
+        Net90 = 11,
         Other = 9000,
         None = 9001
     }

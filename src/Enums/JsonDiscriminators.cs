@@ -10,5 +10,6 @@ namespace TelleBex.Enums
         DotnetTemplateOptionText = 102,
         DotnetTemplateOptionSingleFile = 103,
         DotnetTemplateOptionMultipleFiles = 104,
+        DotnetTemplateOptionBoolean = 105,
     }
 }

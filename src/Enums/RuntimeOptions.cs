@@ -8,7 +8,11 @@ namespace TelleBex.Enums
         WinX86 = 1,
         WinX64 = 2,
         LinuxX64 = 3,
-        MacOSX64 = 4,
+        OsxX64 = 4,
+        WinArm64 = 5,
+        LinuxBookwormSlimArm64 = 6,
+        LinuxMuslX64 = 7,
+        OsxArm64 = 8,
         Other = 1291,
         None = 9001
     }

@@ -33,6 +33,34 @@ internal class SavedMacOSPackingSettings :IUuidHolder
 
     public List<InfoPlistKeyValuePair> OtherBundleValues { get; set; }
 
+    public List<AdditionalMacAppFile> FilesToCopyIntoAppBundle { get; set; }
+
+    public bool CodeSignSoftware { get; set; }
+
+    public string CodeSigningIdentity { get; set; }
+
+    public bool NotarizeSoftware { get; set; }
+
+    public string NotarizeUsername { get; set; }
+
+    public string NotarizePassword { get; set; }
+
+    public string NotarizeAscProvider { get; set; }
+
+    public List<CheckboxInput> EntitlementOptions { get; set; }
+
+    public int SelectedAppContainerTypeIndex { get; set; }
+
+    public string CustomDMGOutputOption { get; set; }
+
+    public string NotarizationKeychainProfileName { get; set; }
+
+    public bool NotarizationUseNotaryTool { get; set; }
+
+    public string ExtensionsToMoveIntoFrameworksFolder { get; set; }
+
+    public string ExtensionsToMoveIntoResourcesFolder { get; set; }
+
     public Guid UUID { get; set; }
 
     /// <summary>
