@@ -14,7 +14,11 @@ namespace TelleBex.Helpers
         public static string WindowsAuthToken = "YOUR_WINDOWS_API_TOKEN";
         public static string macOSAuthToken = "YOUR_MACOS_API_TOKEN";
         public static string LinuxAuthToken = "YOUR_LINUX_API_TOKEN";
-        public static string BaseAPIUrl = "https://vendor.example/api/v1";
+        /// <summary>
+        /// TELLEBEX_API_URL and TELLEBEX_TOOL_LIST_URL, when set, point the program at another
+        /// server (the stand-in in stubs/VendorApi).
+        /// </summary>
+        public static string BaseAPIUrl = System.Environment.GetEnvironmentVariable("TELLEBEX_API_URL") ?? "https://vendor.example/api/v1";
         public static string BaseWebsiteUrl = "https://vendor.example/";
         /// <summary>
         /// Endpoint URLs are built from BaseAPIUrl when the class is initialised, so changing
@@ -23,7 +27,8 @@ namespace TelleBex.Helpers
         public static string PostFeedbackURL = BaseAPIUrl + "/submitted-feedbacks";
         public static string CrashURL = BaseAPIUrl + "/crash-reports";
         public static string LicenseCheckURL = BaseAPIUrl + "/licensings/check-license";
-        public static string BrowsableToolListURL = "https://tools-host.example/tmp/test-tools.json";
+        public static string TemporaryLicenseURL = BaseAPIUrl + "/licensings/temporary-license";
+        public static string BrowsableToolListURL = System.Environment.GetEnvironmentVariable("TELLEBEX_TOOL_LIST_URL") ?? "https://tools-host.example/tmp/test-tools.json";
         public static string SuggestToolTemplateURL = "https://github.com/example-org/example-app/";
         public static string WindowsUpdatesURL = "https://vendor.example/download/windows/appcast.xml";
         /// <summary>

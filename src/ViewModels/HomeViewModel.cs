@@ -4,6 +4,7 @@ using TelleBex.Models;
 using ModernWpf.Controls;
 using System.ComponentModel;
 using System.Windows.Input;
+using LicenseManager = TelleBex.Helpers.LicenseManager;
 
 namespace TelleBex.ViewModels
 {

@@ -6,7 +6,6 @@ using Xunit;
 
 namespace TelleBex.Tests;
 
-[Collection("Console")]
 public class CommandRunnerTests
 {
     [Fact]

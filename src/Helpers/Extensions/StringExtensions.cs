@@ -26,5 +26,10 @@ namespace TelleBex.Helpers.Extensions
         /// </summary>
         public static string[] Split(this string s, string split) => 
             s.Split(new[] { split }, System.StringSplitOptions.None); // Splits without removing the extra string chars
+
+        /// <summary>
+        /// string.Format with this string as the format.
+        /// </summary>
+        public static string Format(this string s, params object[] args) => string.Format(s, args);
     }
 }
