@@ -179,6 +179,8 @@ namespace TelleBex.Helpers.JsonHelpers
             return properties;
         }
 
+        private JsonTypeInfo<DotnetTemplateOptionCheckbox>? _DotnetTemplateOptionCheckbox;
+
         public JsonTypeInfo<DotnetTemplateOptionCheckbox> DotnetTemplateOptionCheckbox
         {
             get => _DotnetTemplateOptionCheckbox ??= (JsonTypeInfo<DotnetTemplateOptionCheckbox>)Options.GetTypeInfo(typeof(DotnetTemplateOptionCheckbox));
@@ -437,6 +439,27 @@ namespace TelleBex.Helpers.JsonHelpers
 
             writer.WriteEndObject();
         }
+
+        private JsonTypeInfo<StandardDotnetOptions>? _StandardDotnetOptions;
+
+        public JsonTypeInfo<StandardDotnetOptions> StandardDotnetOptions
+        {
+            get => _StandardDotnetOptions ??= (JsonTypeInfo<StandardDotnetOptions>)Options.GetTypeInfo(typeof(StandardDotnetOptions));
+        }
+
+        private JsonTypeInfo<StandardDotnetOptions> Create_StandardDotnetOptions(JsonSerializerOptions options)
+        {
+            if (!TryGetTypeInfoForRuntimeCustomConverter<StandardDotnetOptions>(options, out JsonTypeInfo<StandardDotnetOptions> jsonTypeInfo))
+            {
+                jsonTypeInfo = JsonMetadataServices.CreateValueInfo<StandardDotnetOptions>(options, JsonMetadataServices.GetEnumConverter<StandardDotnetOptions>(options));
+            }
+
+            jsonTypeInfo.OriginatingResolver = this;
+            return jsonTypeInfo;
+        }
+
+        private JsonTypeInfo<DotnetTemplateOptionDropdown>? _DotnetTemplateOptionDropdown;
+
         public JsonTypeInfo<DotnetTemplateOptionDropdown> DotnetTemplateOptionDropdown
         {
             get => _DotnetTemplateOptionDropdown ??= (JsonTypeInfo<DotnetTemplateOptionDropdown>)Options.GetTypeInfo(typeof(DotnetTemplateOptionDropdown));

@@ -262,6 +262,7 @@ internal partial class MyJsonContext : JsonSerializerContext
         writer.WriteString(PropName_Name, value.Name);
         writer.WriteEndObject();
     }
+    private JsonTypeInfo<ToolDownloadInfo>? _ToolDownloadInfo;
     public JsonTypeInfo<ToolDownloadInfo> ToolDownloadInfo
     {
         // Resolved once through Options and cached; later calls return the same instance.
@@ -291,5 +292,174 @@ internal partial class MyJsonContext : JsonSerializerContext
         // context as its source.
         jsonTypeInfo.OriginatingResolver = this;
         return jsonTypeInfo;
+    }
+    /// <summary>
+    /// Builds the metadata for the eight public properties of ToolDownloadInfo, in declaration
+    /// order; the six read from the tool list file carry its JSON names, such as "package-id".
+    /// </summary>
+    private static JsonPropertyInfo[] ToolDownloadInfoPropInit(JsonSerializerOptions options)
+    {
+        var properties = new JsonPropertyInfo[8];
+        var info0 = new JsonPropertyInfoValues<string>
+        {
+            IsProperty = true,
+            IsPublic = true,
+            IsVirtual = false,
+            DeclaringType = typeof(ToolDownloadInfo),
+            Converter = null,
+            Getter = obj => ((ToolDownloadInfo)obj).PackageID,
+            Setter = (obj, value) => ((ToolDownloadInfo)obj).PackageID = value,
+            IgnoreCondition = null,
+            HasJsonInclude = false,
+            IsExtensionData = false,
+            NumberHandling = null,
+            PropertyName = "PackageID",
+            JsonPropertyName = "package-id"
+        };
+        properties[0] = JsonMetadataServices.CreatePropertyInfo<string>(options, info0);
+        var info1 = new JsonPropertyInfoValues<string>
+        {
+            IsProperty = true,
+            IsPublic = true,
+            IsVirtual = false,
+            DeclaringType = typeof(ToolDownloadInfo),
+            Converter = null,
+            Getter = obj => ((ToolDownloadInfo)obj).Name,
+            Setter = (obj, value) => ((ToolDownloadInfo)obj).Name = value,
+            IgnoreCondition = null,
+            HasJsonInclude = false,
+            IsExtensionData = false,
+            NumberHandling = null,
+            PropertyName = "Name",
+            JsonPropertyName = "name"
+        };
+        properties[1] = JsonMetadataServices.CreatePropertyInfo<string>(options, info1);
+        var info2 = new JsonPropertyInfoValues<string>
+        {
+            IsProperty = true,
+            IsPublic = true,
+            IsVirtual = false,
+            DeclaringType = typeof(ToolDownloadInfo),
+            Converter = null,
+            Getter = obj => ((ToolDownloadInfo)obj).Command,
+            Setter = (obj, value) => ((ToolDownloadInfo)obj).Command = value,
+            IgnoreCondition = null,
+            HasJsonInclude = false,
+            IsExtensionData = false,
+            NumberHandling = null,
+            PropertyName = "Command",
+            JsonPropertyName = "command"
+        };
+        properties[2] = JsonMetadataServices.CreatePropertyInfo<string>(options, info2);
+        var info3 = new JsonPropertyInfoValues<string>
+        {
+            IsProperty = true,
+            IsPublic = true,
+            IsVirtual = false,
+            DeclaringType = typeof(ToolDownloadInfo),
+            Converter = null,
+            Getter = obj => ((ToolDownloadInfo)obj).Description,
+            Setter = (obj, value) => ((ToolDownloadInfo)obj).Description = value,
+            IgnoreCondition = null,
+            HasJsonInclude = false,
+            IsExtensionData = false,
+            NumberHandling = null,
+            PropertyName = "Description",
+            JsonPropertyName = "description"
+        };
+        properties[3] = JsonMetadataServices.CreatePropertyInfo<string>(options, info3);
+        var info4 = new JsonPropertyInfoValues<string>
+        {
+            IsProperty = true,
+            IsPublic = true,
+            IsVirtual = false,
+            DeclaringType = typeof(ToolDownloadInfo),
+            Converter = null,
+            Getter = obj => ((ToolDownloadInfo)obj).URL,
+            Setter = (obj, value) => ((ToolDownloadInfo)obj).URL = value,
+            IgnoreCondition = null,
+            HasJsonInclude = false,
+            IsExtensionData = false,
+            NumberHandling = null,
+            PropertyName = "URL",
+            JsonPropertyName = "url"
+        };
+        properties[4] = JsonMetadataServices.CreatePropertyInfo<string>(options, info4);
+        var info5 = new JsonPropertyInfoValues<string>
+        {
+            IsProperty = true,
+            IsPublic = true,
+            IsVirtual = false,
+            DeclaringType = typeof(ToolDownloadInfo),
+            Converter = null,
+            Getter = obj => ((ToolDownloadInfo)obj).Author,
+            Setter = (obj, value) => ((ToolDownloadInfo)obj).Author = value,
+            IgnoreCondition = null,
+            HasJsonInclude = false,
+            IsExtensionData = false,
+            NumberHandling = null,
+            PropertyName = "Author",
+            JsonPropertyName = "author"
+        };
+        properties[5] = JsonMetadataServices.CreatePropertyInfo<string>(options, info5);
+        // IsInstalled and InstallUninstallLabel carry no JSON name, so their keys come from the C#
+        // names; InstallUninstallLabel has no setter and is written but never read back.
+        var info6 = new JsonPropertyInfoValues<bool>
+        {
+            IsProperty = true,
+            IsPublic = true,
+            IsVirtual = false,
+            DeclaringType = typeof(ToolDownloadInfo),
+            Converter = null,
+            Getter = obj => ((ToolDownloadInfo)obj).IsInstalled,
+            Setter = (obj, value) => ((ToolDownloadInfo)obj).IsInstalled = value,
+            IgnoreCondition = null,
+            HasJsonInclude = false,
+            IsExtensionData = false,
+            NumberHandling = null,
+            PropertyName = "IsInstalled",
+            JsonPropertyName = null
+        };
+        properties[6] = JsonMetadataServices.CreatePropertyInfo<bool>(options, info6);
+        var info7 = new JsonPropertyInfoValues<string>
+        {
+            IsProperty = true,
+            IsPublic = true,
+            IsVirtual = false,
+            DeclaringType = typeof(ToolDownloadInfo),
+            Converter = null,
+            Getter = obj => ((ToolDownloadInfo)obj).InstallUninstallLabel,
+            Setter = null,
+            IgnoreCondition = null,
+            HasJsonInclude = false,
+            IsExtensionData = false,
+            NumberHandling = null,
+            PropertyName = "InstallUninstallLabel",
+            JsonPropertyName = null
+        };
+        properties[7] = JsonMetadataServices.CreatePropertyInfo<string>(options, info7);
+        return properties;
+    }
+    /// <summary>
+    /// Writes the same eight properties, under the same names and in the same order, as
+    /// ToolDownloadInfoPropInit; keep the two in step.
+    /// </summary>
+    private void ToolDownloadInfoSerializeHandler(Utf8JsonWriter writer, ToolDownloadInfo? value)
+    {
+        if (value == null)
+        {
+            writer.WriteNullValue();
+            return;
+        }
+        writer.WriteStartObject();
+        writer.WriteString(EncodedPropName_7061636B6167652D6964, value.PackageID);
+        writer.WriteString(PropName_name, value.Name);
+        writer.WriteString(PropName_command, value.Command);
+        writer.WriteString(PropName_description, value.Description);
+        writer.WriteString(PropName_url, value.URL);
+        writer.WriteString(PropName_author, value.Author);
+        writer.WriteBoolean(PropName_IsInstalled, value.IsInstalled);
+        writer.WriteString(PropName_InstallUninstallLabel, value.InstallUninstallLabel);
+        writer.WriteEndObject();
     }
 }

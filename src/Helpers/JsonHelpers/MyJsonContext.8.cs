@@ -22,6 +22,206 @@ namespace TelleBex.Helpers.JsonHelpers
         public static MyJsonContext Default { get; } = new(new JsonSerializerOptions(s_defaultOptions));
 
         /// <summary>
+        /// The options the metadata below was generated for. Serialization takes the fast-path
+        /// SerializeHandler methods only while the options in use agree with these on the settings
+        /// those handlers fix.
+        /// </summary>
+        protected override JsonSerializerOptions GeneratedSerializerOptions { get; } = s_defaultOptions;
+
+        public MyJsonContext() : base(null)
+        {
+        }
+
+        /// <summary>
+        /// The context becomes the options' TypeInfoResolver, so the options must not have been
+        /// used yet.
+        /// </summary>
+        public MyJsonContext(JsonSerializerOptions options) : base(options)
+        {
+        }
+
+        public override JsonTypeInfo GetTypeInfo(Type type)
+        {
+            Options.TryGetTypeInfo(type, out JsonTypeInfo typeInfo);
+            return typeInfo;
+        }
+
+        /// <summary>
+        /// Every type the context has metadata for, including the types of the properties that are
+        /// not ignored; any other type gives null.
+        /// </summary>
+        JsonTypeInfo IJsonTypeInfoResolver.GetTypeInfo(Type type, JsonSerializerOptions options)
+        {
+            if (type == typeof(bool))
+            {
+                return Create_Boolean(options);
+            }
+            if (type == typeof(global::System.Collections.Generic.List<global::TelleBex.Models.NotarizationIssue>))
+            {
+                return Create_ListNotarizationIssue(options);
+            }
+            if (type == typeof(global::System.Collections.ObjectModel.ObservableCollection<string>))
+            {
+                return Create_ObservableCollectionString(options);
+            }
+            if (type == typeof(DateTime))
+            {
+                return Create_DateTime(options);
+            }
+            if (type == typeof(global::System.Windows.Input.ICommand))
+            {
+                return Create_ICommand(options);
+            }
+            if (type == typeof(global::TelleBex.Enums.StandardDotnetOptions))
+            {
+                return Create_StandardDotnetOptions(options);
+            }
+            if (type == typeof(global::TelleBex.Models.DropdownItem))
+            {
+                return Create_DropdownItem(options);
+            }
+            if (type == typeof(global::TelleBex.Models.LicenseData))
+            {
+                return Create_LicenseData(options);
+            }
+            if (type == typeof(global::TelleBex.Models.LicenseFile))
+            {
+                return Create_LicenseFile(options);
+            }
+            if (type == typeof(global::TelleBex.Models.NotarizationIssue))
+            {
+                return Create_NotarizationIssue(options);
+            }
+            if (type == typeof(global::TelleBex.Models.NotarizationLogFileData))
+            {
+                return Create_NotarizationLogFileData(options);
+            }
+            if (type == typeof(global::TelleBex.Models.TemplateOptions.DotnetTemplateOptionCheckbox))
+            {
+                return Create_DotnetTemplateOptionCheckbox(options);
+            }
+            if (type == typeof(global::TelleBex.Models.TemplateOptions.DotnetTemplateOptionDropdown))
+            {
+                return Create_DotnetTemplateOptionDropdown(options);
+            }
+            if (type == typeof(global::TelleBex.Models.TemplateOptions.DotnetTemplateOptionMultipleFiles))
+            {
+                return Create_DotnetTemplateOptionMultipleFiles(options);
+            }
+            if (type == typeof(global::TelleBex.Models.ToolDownloadInfo))
+            {
+                return Create_ToolDownloadInfo(options);
+            }
+            if (type == typeof(int))
+            {
+                return Create_Int32(options);
+            }
+            if (type == typeof(string))
+            {
+                return Create_String(options);
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The first converter in options.Converters that can convert the type wins; a factory is
+        /// asked for its converter. With none, the caller builds its own metadata.
+        /// </summary>
+        private static bool TryGetTypeInfoForRuntimeCustomConverter<TJsonMetadataType>(JsonSerializerOptions options, out JsonTypeInfo<TJsonMetadataType> jsonTypeInfo)
+        {
+            JsonConverter converter = GetRuntimeConverterForType(typeof(TJsonMetadataType), options);
+            if (converter != null)
+            {
+                jsonTypeInfo = JsonMetadataServices.CreateValueInfo<TJsonMetadataType>(options, converter);
+                return true;
+            }
+
+            jsonTypeInfo = null;
+            return false;
+        }
+
+        private static JsonConverter GetRuntimeConverterForType(Type type, JsonSerializerOptions options)
+        {
+            for (int i = 0; i < options.Converters.Count; i++)
+            {
+                JsonConverter converter = options.Converters[i];
+                if (converter?.CanConvert(type) == true)
+                {
+                    return ExpandConverter(type, converter, options, validateCanConvert: false);
+                }
+            }
+
+            return null;
+        }
+
+        private static JsonConverter ExpandConverter(Type type, JsonConverter converter, JsonSerializerOptions options, bool validateCanConvert = true)
+        {
+            if (validateCanConvert && !converter.CanConvert(type))
+            {
+                throw new InvalidOperationException(string.Format("The converter '{0}' is not compatible with the type '{1}'.", converter.GetType(), type));
+            }
+
+            if (converter is JsonConverterFactory factory)
+            {
+                converter = factory.CreateConverter(type, options);
+                if (converter is null || converter is JsonConverterFactory)
+                {
+                    throw new InvalidOperationException(string.Format("The converter '{0}' cannot return null or a JsonConverterFactory instance.", factory.GetType()));
+                }
+            }
+
+            return converter;
+        }
+
+        private JsonTypeInfo<bool> Create_Boolean(JsonSerializerOptions options)
+        {
+            if (!TryGetTypeInfoForRuntimeCustomConverter<bool>(options, out JsonTypeInfo<bool> jsonTypeInfo))
+            {
+                jsonTypeInfo = JsonMetadataServices.CreateValueInfo<bool>(options, JsonMetadataServices.BooleanConverter);
+            }
+
+            jsonTypeInfo.OriginatingResolver = this;
+            return jsonTypeInfo;
+        }
+
+        /// <summary>
+        /// The default DateTime converter reads and writes ISO 8601 text, such as the notarization
+        /// log's uploadDate.
+        /// </summary>
+        private JsonTypeInfo<DateTime> Create_DateTime(JsonSerializerOptions options)
+        {
+            if (!TryGetTypeInfoForRuntimeCustomConverter<DateTime>(options, out JsonTypeInfo<DateTime> jsonTypeInfo))
+            {
+                jsonTypeInfo = JsonMetadataServices.CreateValueInfo<DateTime>(options, JsonMetadataServices.DateTimeConverter);
+            }
+
+            jsonTypeInfo.OriginatingResolver = this;
+            return jsonTypeInfo;
+        }
+
+        private JsonTypeInfo<int> Create_Int32(JsonSerializerOptions options)
+        {
+            if (!TryGetTypeInfoForRuntimeCustomConverter<int>(options, out JsonTypeInfo<int> jsonTypeInfo))
+            {
+                jsonTypeInfo = JsonMetadataServices.CreateValueInfo<int>(options, JsonMetadataServices.Int32Converter);
+            }
+
+            jsonTypeInfo.OriginatingResolver = this;
+            return jsonTypeInfo;
+        }
+
+        private JsonTypeInfo<string> Create_String(JsonSerializerOptions options)
+        {
+            if (!TryGetTypeInfoForRuntimeCustomConverter<string>(options, out JsonTypeInfo<string> jsonTypeInfo))
+            {
+                jsonTypeInfo = JsonMetadataServices.CreateValueInfo<string>(options, JsonMetadataServices.StringConverter);
+            }
+
+            jsonTypeInfo.OriginatingResolver = this;
+            return jsonTypeInfo;
+        }
+
+        /// <summary>
         /// Property names are encoded once here so writers can emit them without escaping each name
         /// on every call; the strings must match the JSON keys exactly, including case.
         /// </summary>
@@ -141,6 +341,7 @@ namespace TelleBex.Helpers.JsonHelpers
         private static readonly JsonEncodedText PropName_description = JsonEncodedText.Encode("description");
         private static readonly JsonEncodedText EncodedPropName_7061636B6167652D6C696E6B = JsonEncodedText.Encode("package-link");
         private static readonly JsonEncodedText PropName_author = JsonEncodedText.Encode("author");
+        private static readonly JsonEncodedText PropName_url = JsonEncodedText.Encode("url");
         private static readonly JsonEncodedText EncodedPropName_617574686F722D6C696E6B = JsonEncodedText.Encode("author-link");
         private static readonly JsonEncodedText EncodedPropName_70726F6A6563742D73697465 = JsonEncodedText.Encode("project-site");
         private static readonly JsonEncodedText EncodedPropName_70726F6A6563742D736974652D6C696E6B = JsonEncodedText.Encode("project-site-link");

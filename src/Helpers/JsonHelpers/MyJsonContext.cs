@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Text.Json.Serialization.Metadata;
@@ -237,6 +239,31 @@ namespace TelleBex.Helpers.JsonHelpers
         }
 
         /// <summary>
+        /// Type info for the license record nested in LicenseFile; it has no property of its own on
+        /// the context and is reached through GetTypeInfo.
+        /// </summary>
+        private JsonTypeInfo<LicenseData> Create_LicenseData(JsonSerializerOptions options)
+        {
+            if (!TryGetTypeInfoForRuntimeCustomConverter<LicenseData>(options, out var jsonTypeInfo))
+            {
+                JsonObjectInfoValues<TelleBex.Models.LicenseData> objectInfo = new JsonObjectInfoValues<TelleBex.Models.LicenseData>
+                {
+                    ObjectCreator = () => new TelleBex.Models.LicenseData(),
+                    ObjectWithParameterizedConstructorCreator = null,
+                    PropertyMetadataInitializer = (JsonSerializerContext _) => LicenseDataPropInit(options),
+                    ConstructorParameterMetadataInitializer = null,
+                    SerializeHandler = LicenseDataSerializeHandler
+                };
+                jsonTypeInfo = JsonMetadataServices.CreateObjectInfo(options, objectInfo);
+                jsonTypeInfo.NumberHandling = default(JsonNumberHandling?);
+            }
+            jsonTypeInfo.OriginatingResolver = this;
+            return jsonTypeInfo;
+        }
+
+        private JsonTypeInfo<LicenseFile> _LicenseFile;
+
+        /// <summary>
         /// The type info is fetched through Options.GetTypeInfo on first access and cached in the
         /// backing field; a second thread racing here may fetch it again, and the last assignment
         /// wins.
@@ -345,6 +372,8 @@ namespace TelleBex.Helpers.JsonHelpers
             writer.WriteString(PropName_signature, value.Signature);
             writer.WriteEndObject();
         }
+
+        private JsonTypeInfo<NotarizationIssue> _NotarizationIssue;
 
         /// <summary>
         /// Cached the same way as LicenseFile: resolved once through the options, then reused from
@@ -464,6 +493,8 @@ namespace TelleBex.Helpers.JsonHelpers
             writer.WriteEndObject();
         }
 
+        private JsonTypeInfo<NotarizationLogFileData> _NotarizationLogFileData;
+
         /// <summary>
         /// Cached the same way as LicenseFile: resolved once through the options, then reused from
         /// the backing field.
@@ -492,6 +523,218 @@ namespace TelleBex.Helpers.JsonHelpers
             }
             jsonTypeInfo.OriginatingResolver = this;
             return jsonTypeInfo;
+        }
+
+        /// <summary>
+        /// Seven entries, one per property of NotarizationLogFileData, under the camelCase names of
+        /// the notarization log; the array length must match the number of entries filled in below.
+        /// </summary>
+        private static JsonPropertyInfo[] NotarizationLogFileDataPropInit(JsonSerializerOptions options)
+        {
+            JsonPropertyInfo[] array = new JsonPropertyInfo[7];
+            JsonPropertyInfoValues<string> info = new JsonPropertyInfoValues<string>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(NotarizationLogFileData),
+                Converter = null,
+                Getter = (object obj) => ((NotarizationLogFileData)obj).ArchiveFileName,
+                Setter = delegate (object obj, string value)
+                {
+                    ((NotarizationLogFileData)obj).ArchiveFileName = value;
+                },
+                IgnoreCondition = default(JsonIgnoreCondition?),
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = default(JsonNumberHandling?),
+                PropertyName = "ArchiveFileName",
+                JsonPropertyName = "archiveFileName"
+            };
+            array[0] = JsonMetadataServices.CreatePropertyInfo(options, info);
+            JsonPropertyInfoValues<List<NotarizationIssue>> info2 = new JsonPropertyInfoValues<List<NotarizationIssue>>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(NotarizationLogFileData),
+                Converter = null,
+                Getter = (object obj) => ((NotarizationLogFileData)obj).Issues,
+                Setter = delegate (object obj, List<NotarizationIssue> value)
+                {
+                    ((NotarizationLogFileData)obj).Issues = value;
+                },
+                IgnoreCondition = default(JsonIgnoreCondition?),
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = default(JsonNumberHandling?),
+                PropertyName = "Issues",
+                JsonPropertyName = "issues"
+            };
+            array[1] = JsonMetadataServices.CreatePropertyInfo(options, info2);
+            JsonPropertyInfoValues<string> info3 = new JsonPropertyInfoValues<string>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(NotarizationLogFileData),
+                Converter = null,
+                Getter = (object obj) => ((NotarizationLogFileData)obj).JobID,
+                Setter = delegate (object obj, string value)
+                {
+                    ((NotarizationLogFileData)obj).JobID = value;
+                },
+                IgnoreCondition = default(JsonIgnoreCondition?),
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = default(JsonNumberHandling?),
+                PropertyName = "JobID",
+                JsonPropertyName = "jobId"
+            };
+            array[2] = JsonMetadataServices.CreatePropertyInfo(options, info3);
+            JsonPropertyInfoValues<int> info4 = new JsonPropertyInfoValues<int>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(NotarizationLogFileData),
+                Converter = null,
+                Getter = (object obj) => ((NotarizationLogFileData)obj).LogFormatVersion,
+                Setter = delegate (object obj, int value)
+                {
+                    ((NotarizationLogFileData)obj).LogFormatVersion = value;
+                },
+                IgnoreCondition = default(JsonIgnoreCondition?),
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = default(JsonNumberHandling?),
+                PropertyName = "LogFormatVersion",
+                JsonPropertyName = "logFormatVersion"
+            };
+            array[3] = JsonMetadataServices.CreatePropertyInfo(options, info4);
+            JsonPropertyInfoValues<string> info5 = new JsonPropertyInfoValues<string>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(NotarizationLogFileData),
+                Converter = null,
+                Getter = (object obj) => ((NotarizationLogFileData)obj).Status,
+                Setter = delegate (object obj, string value)
+                {
+                    ((NotarizationLogFileData)obj).Status = value;
+                },
+                IgnoreCondition = default(JsonIgnoreCondition?),
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = default(JsonNumberHandling?),
+                PropertyName = "Status",
+                JsonPropertyName = "status"
+            };
+            array[4] = JsonMetadataServices.CreatePropertyInfo(options, info5);
+            JsonPropertyInfoValues<string> info6 = new JsonPropertyInfoValues<string>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(NotarizationLogFileData),
+                Converter = null,
+                Getter = (object obj) => ((NotarizationLogFileData)obj).StatusSummary,
+                Setter = delegate (object obj, string value)
+                {
+                    ((NotarizationLogFileData)obj).StatusSummary = value;
+                },
+                IgnoreCondition = default(JsonIgnoreCondition?),
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = default(JsonNumberHandling?),
+                PropertyName = "StatusSummary",
+                JsonPropertyName = "statusSummary"
+            };
+            array[5] = JsonMetadataServices.CreatePropertyInfo(options, info6);
+            JsonPropertyInfoValues<DateTime> info7 = new JsonPropertyInfoValues<DateTime>
+            {
+                IsProperty = true,
+                IsPublic = true,
+                IsVirtual = false,
+                DeclaringType = typeof(NotarizationLogFileData),
+                Converter = null,
+                Getter = (object obj) => ((NotarizationLogFileData)obj).UploadDate,
+                Setter = delegate (object obj, DateTime value)
+                {
+                    ((NotarizationLogFileData)obj).UploadDate = value;
+                },
+                IgnoreCondition = default(JsonIgnoreCondition?),
+                HasJsonInclude = false,
+                IsExtensionData = false,
+                NumberHandling = default(JsonNumberHandling?),
+                PropertyName = "UploadDate",
+                JsonPropertyName = "uploadDate"
+            };
+            array[6] = JsonMetadataServices.CreatePropertyInfo(options, info7);
+            return array;
+        }
+
+        /// <summary>
+        /// Fast-path writer that must list the same properties, under the same JSON names, as
+        /// NotarizationLogFileDataPropInit. The issues are written by calling the list handler
+        /// directly, as LicenseFileSerializeHandler does for the nested license.
+        /// </summary>
+        private void NotarizationLogFileDataSerializeHandler(Utf8JsonWriter writer, NotarizationLogFileData value)
+        {
+            if (value == null)
+            {
+                writer.WriteNullValue();
+                return;
+            }
+            writer.WriteStartObject();
+            writer.WriteString(PropName_archiveFileName, value.ArchiveFileName);
+            writer.WritePropertyName(PropName_issues);
+            ListNotarizationIssueSerializeHandler(writer, value.Issues);
+            writer.WriteString(PropName_jobId, value.JobID);
+            writer.WriteNumber(PropName_logFormatVersion, value.LogFormatVersion);
+            writer.WriteString(PropName_status, value.Status);
+            writer.WriteString(PropName_statusSummary, value.StatusSummary);
+            writer.WriteString(PropName_uploadDate, value.UploadDate);
+            writer.WriteEndObject();
+        }
+
+        /// <summary>
+        /// Type info for the issues list of a notarization log, reached through GetTypeInfo; its
+        /// elements use the NotarizationIssue type info.
+        /// </summary>
+        private JsonTypeInfo<List<NotarizationIssue>> Create_ListNotarizationIssue(JsonSerializerOptions options)
+        {
+            if (!TryGetTypeInfoForRuntimeCustomConverter<List<NotarizationIssue>>(options, out var jsonTypeInfo))
+            {
+                JsonCollectionInfoValues<List<TelleBex.Models.NotarizationIssue>> info = new JsonCollectionInfoValues<List<TelleBex.Models.NotarizationIssue>>
+                {
+                    ObjectCreator = () => new List<TelleBex.Models.NotarizationIssue>(),
+                    SerializeHandler = ListNotarizationIssueSerializeHandler
+                };
+                jsonTypeInfo = JsonMetadataServices.CreateListInfo<List<TelleBex.Models.NotarizationIssue>, TelleBex.Models.NotarizationIssue>(options, info);
+                jsonTypeInfo.NumberHandling = default(JsonNumberHandling?);
+            }
+            jsonTypeInfo.OriginatingResolver = this;
+            return jsonTypeInfo;
+        }
+
+        /// <summary>
+        /// A null list is written as a JSON null; each issue goes through NotarizationIssueSerializeHandler.
+        /// </summary>
+        private void ListNotarizationIssueSerializeHandler(Utf8JsonWriter writer, List<NotarizationIssue> value)
+        {
+            if (value == null)
+            {
+                writer.WriteNullValue();
+                return;
+            }
+            writer.WriteStartArray();
+            for (int i = 0; i < value.Count; i++)
+            {
+                NotarizationIssueSerializeHandler(writer, value[i]);
+            }
+            writer.WriteEndArray();
         }
     }
 }
