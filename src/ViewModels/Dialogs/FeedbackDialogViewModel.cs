@@ -1,4 +1,5 @@
 using TelleBex.Helpers;
+using TelleBex.Helpers.Extensions;
 using TelleBex.Interfaces;
 using TelleBex.Models;
 using TelleBex.Properties;

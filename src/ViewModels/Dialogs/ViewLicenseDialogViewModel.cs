@@ -1,4 +1,5 @@
 using TelleBex.Helpers;
+using TelleBex.Helpers.Extensions;
 using TelleBex.Models;
 using System;
 using System.IO;
