@@ -104,7 +104,7 @@ namespace TelleBex.ViewModels.ProjectTabs
         {
             CreateEditProfileDialogViewModel viewModel = new CreateEditProfileDialogViewModel(Project);
             var result = await SharedAPIUtilities.ShowDialog(new CreateEditProfileDialog(viewModel, true));
-            if (result == TelleBex.Models.DialogResult.OK)
+            if (result == DialogResult.PrimaryAction)
             {
                 // Add new profile
                 await CreateAndAddProfile(viewModel);
@@ -126,7 +126,7 @@ namespace TelleBex.ViewModels.ProjectTabs
                 OutputDirectory = profile.OutputDirectory
             };
             var result = await SharedAPIUtilities.ShowDialog(new CreateEditProfileDialog(viewModel, false));
-            if (result == TelleBex.Models.DialogResult.OK)
+            if (result == DialogResult.PrimaryAction)
             {
                 // Save changes to profile
                 profile.Name = viewModel.ProfileName;
@@ -179,7 +179,7 @@ namespace TelleBex.ViewModels.ProjectTabs
         private async void ShowDeleteProfileDialog(ProjectProfile profile)
         {
             var result = await SharedAPIUtilities.ShowDialog(new AreYouSureDialog("Warning!", "Are you sure you want to delete this profile? It will be gone forever!", "Yes", "Cancel"));
-            if (result == TelleBex.Models.DialogResult.OK)
+            if (result == DialogResult.PrimaryAction)
             {
                 // Delete this profile
                 _project.Profiles.Remove(profile);
@@ -192,7 +192,7 @@ namespace TelleBex.ViewModels.ProjectTabs
         {
             InputDialog dialog = new InputDialog("Copy Profile", string.Format("Type a name for the new profile."), "Copy Profile", "Cancel", "Profile Name");
             var result = await SharedAPIUtilities.ShowDialog(dialog);
-            if (result == TelleBex.Models.DialogResult.OK)
+            if (result == DialogResult.PrimaryAction)
             {
                 // Copy profile
                 string profileName = dialog.GetInput()?.Trim() ?? "";
@@ -299,7 +299,7 @@ namespace TelleBex.ViewModels.ProjectTabs
                 ProfileName = profile.Name
             };
             var result = await SharedAPIUtilities.ShowDialog(new ChooseProjectAndSetNameDialog(viewModel));
-            if (result == DialogResult.OK)
+            if (result == DialogResult.PrimaryAction)
             {
                 DotnetProject selectedProjectForCopy = viewModel.SelectedProject;
                 string profileName = viewModel.ProfileName;
