@@ -32,8 +32,9 @@ namespace TelleBex.Models.Commands
 
             if (!string.IsNullOrWhiteSpace(FilePath))
             {
-                // The project is given with -p, not positionally.
-                sb.Append($" -p \"{FilePath}\"");
+                // The project is given with --project, not positionally; the SDK here passes the
+                // deprecated -p on to the program.
+                sb.Append($" --project \"{FilePath}\"");
             }
 
             if (Profile != null)
