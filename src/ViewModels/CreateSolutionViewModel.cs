@@ -123,6 +123,11 @@ internal class CreateSolutionViewModel : BaseViewModel, IProjectTabItem
 				// Example: "C:\src" and "App" give "C:\src\App.sln".
 				string projectPath = this.DirectoryLocation.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()) ? this.DirectoryLocation : DirectoryLocation + System.IO.Path.DirectorySeparatorChar;
 				projectPath = projectPath + this.SolutionName + ".sln";
+				// Newer SDKs write a .slnx instead: the newer of the two is the one just written.
+				if (File.Exists(projectPath + "x") && File.GetLastWriteTimeUtc(projectPath + "x") >= File.GetLastWriteTimeUtc(projectPath))
+				{
+					projectPath += "x";
+				}
 				// The new solution is reported without a parent; a dry run or a failed command
 				// reports nothing.
 				this._createdProjectHandler?.CreatedNewProject(new DotnetProject(projectPath), this, null);
