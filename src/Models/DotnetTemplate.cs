@@ -73,15 +73,18 @@ namespace TelleBex.Models
         #region Static Methods
         /// <summary>
         /// Gets all available templates for this new project dialog.
+        /// Item templates constrained to a project (class, interface…) are only listed when
+        /// startDirectory is inside one.
         /// </summary>
-        public static async Task<List<DotnetTemplate>> GetAvailableTemplates(TemplateType templateType = TemplateType.All, bool shouldRemoveSln = false)
+        public static async Task<List<DotnetTemplate>> GetAvailableTemplates(TemplateType templateType = TemplateType.All, bool shouldRemoveSln = false, string startDirectory = null)
         {
             List<DotnetTemplate> templates = new List<DotnetTemplate>();
             NewCmd cmd = new NewCmd
             {
                 ShouldListTemplates = true,
                 TemplateListType = templateType,
-                ShouldPrintHelp = false
+                ShouldPrintHelp = false,
+                StartDirectory = startDirectory
             };
             CommandResult commandResult = await CommandRunner.RunDotnetCommand(cmd);
 
@@ -97,12 +100,12 @@ namespace TelleBex.Models
                     string line = lines[i];
                     if (!shouldStartReadingItems)
                     {
-                        if (line.StartsWith("Templates"))
+                        if (line.StartsWith("Template"))
                         {
                             didReadRequiredFlag = true;
                         }
-                        // The dashed rule only starts the rows after a line beginning "Templates"
-                        // has been seen, so rules printed earlier are ignored.
+                        // The dashed rule only starts the rows after a line beginning "Template"
+                        // ("Template Name" on SDK 10) has been seen, so earlier rules are ignored.
                         if (line.StartsWith("---------") && didReadRequiredFlag)
                         {
                             shouldStartReadingItems = true;
@@ -112,7 +115,8 @@ namespace TelleBex.Models
                     {
                         // Columns are separated by runs of two or more spaces, so single spaces
                         // inside a name survive: "Console Application  console  [C#],F#
-                        // Common/Console" gives four sections.
+                        // Common/Console" gives four sections. Of several short names
+                        // ("sln,solution") the first is kept, as commands take one.
                         List<string> sections = line.Split(new[] { "  " }, StringSplitOptions.RemoveEmptyEntries).Select(s => s.Trim()).Where(x => !String.IsNullOrWhiteSpace(x)).ToList();
                         // Four sections means name, short name, languages and tags; three means
                         // the languages column is empty and the last section is tags. Any other
@@ -138,7 +142,7 @@ namespace TelleBex.Models
                             templates.Add(new DotnetTemplate
                             {
                                 Name = sections[0].Trim(),
-                                ShortName = sections[1].Trim(),
+                                ShortName = sections[1].Trim().Split(',')[0],
                                 Languages = languages,
                                 Tags = new List<string>(sections[3].Trim().Split('/'))
                             });
@@ -148,7 +152,7 @@ namespace TelleBex.Models
                             templates.Add(new DotnetTemplate
                             {
                                 Name = sections[0].Trim(),
-                                ShortName = sections[1].Trim(),
+                                ShortName = sections[1].Trim().Split(',')[0],
                                 Languages = new List<DotnetLanguage>(),
                                 Tags = new List<string>(sections[2].Trim().Split('/'))
                             });
@@ -167,13 +171,13 @@ namespace TelleBex.Models
 
 
         /// <summary>
-        /// Splits "value - description" on '-'; anything that does not split into exactly two
-        /// parts, such as a value that itself holds a hyphen, uses the whole line for both value
-        /// and description.
+        /// Splits "value  description" on the double space; anything that does not split into
+        /// exactly two parts, such as a choice with no description, uses the whole line for both
+        /// value and description.
         /// </summary>
         private static DropdownItem ParseDropdownItemLine(string line)
         {
-            List<string> lines = Utilities.SplitStringAndRemoveEmptyElements(line, '-');
+            List<string> lines = Utilities.SplitStringAndRemoveEmptyElements(line, "  ");
             if (lines.Count == 2)
             {
                 return new DropdownItem(lines[0], lines[1]);
@@ -182,8 +186,9 @@ namespace TelleBex.Models
         }
 
         /// <summary>
-        /// Runs the template's help and reads the option list after the "Options:" header. Returns
-        /// the already loaded options without running anything when some exist.
+        /// Runs the template's help and reads the option list after the "Template options:" header,
+        /// up to the next blank line. Returns the already loaded options without running anything
+        /// when some exist.
         /// </summary>
         public static async Task<List<DotnetTemplateOption>> LoadOptionsForTemplate(DotnetTemplate template)
         {
@@ -208,6 +213,7 @@ namespace TelleBex.Models
                 bool didReadAuthor = false;
                 DotnetTemplateOption? currentOption = null;
                 bool shouldParseDescription = false;
+                int optionIndent = 0;
                 List<string> currentFlags = new List<string> { };
                 string currentDescription = "";
                 for (int i = 0; i < lines.Length; i++)
@@ -215,9 +221,9 @@ namespace TelleBex.Models
                     string line = lines[i].Trim();
                     if (!string.IsNullOrWhiteSpace(line))
                     {
-                        // The footnote explaining the default marker is skipped so it is not taken
-                        // as a dropdown item.
-                        if (line.StartsWith("* Indicates the value used")) { continue; }
+                        // The footnote explaining the default marker and the note that a choice
+                        // takes several values are skipped so they are not taken as dropdown text.
+                        if (line.StartsWith("* Indicates the value used") || line.StartsWith("Multiple values are allowed")) { continue; }
                         if (!shouldReadOptions)
                         {
                             if (line.StartsWith("Author:"))
@@ -226,9 +232,9 @@ namespace TelleBex.Models
                             }
                             else
                             {
-                                // "Options:" only starts the option section once the "Author:"
-                                // line has been seen.
-                                if (didReadAuthor && line.StartsWith("Options:"))
+                                // "Template options:" only starts the option section once the
+                                // "Author:" line has been seen.
+                                if (didReadAuthor && line.StartsWith("Template options:"))
                                 {
                                     shouldReadOptions = true;
                                 }
@@ -236,12 +242,12 @@ namespace TelleBex.Models
                         }
                         else
                         {
-                            // Parsing alternates: a flag line beginning "-" sets flags and
-                            // description, then the next line gives the type and creates the
-                            // option.
+                            // Parsing alternates: a flag line indented by two spaces and beginning
+                            // "-" sets flags and description, the description runs on to the
+                            // "Type:" line, which creates the option.
                             if (!shouldParseDescription)
                             {
-                                if (line.StartsWith("-"))
+                                if (lines[i].StartsWith("  -"))
                                 {
                                     // Flags and description are split on double spaces; with any
                                     // count other than two, the option is created with no flags
@@ -249,7 +255,8 @@ namespace TelleBex.Models
                                     List<string> @params = Utilities.SplitStringAndRemoveEmptyElements(line, "  ");
                                     if (@params.Count == 2)
                                     {
-                                        currentFlags = Utilities.SplitStringAndRemoveEmptyElements(@params[0], '|');
+                                        // "-f, --framework <choice>" gives "-f" and "--framework".
+                                        currentFlags = @params[0].Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries).Where(x => x.StartsWith("-")).ToList();
                                         // Double hyphens in the description are replaced with
                                         // non-breaking hyphens so the text is not wrapped in the
                                         // middle of a flag.
@@ -266,7 +273,7 @@ namespace TelleBex.Models
                                 {
                                     // "Default:" lines apply to the option created last; the
                                     // checkbox default is true unless the first part of
-                                    // "true/false" contains "false".
+                                    // "true/false" contains "false" in any case.
                                     if (currentOption is DotnetTemplateOptionText)
                                     {
                                         string output = line.Split("Default:")[1].Trim();
@@ -279,7 +286,7 @@ namespace TelleBex.Models
                                         string[] checkboxLines = line.Replace("Default:", "").Trim().Split("/");
                                         if (checkboxLines.Length >= 1)
                                         {
-                                            bool didSetCheckboxValue = !checkboxLines[0].Contains("false");
+                                            bool didSetCheckboxValue = !checkboxLines[0].Contains("false", StringComparison.OrdinalIgnoreCase);
                                             (currentOption as DotnetTemplateOptionCheckbox).DefaultValue = didSetCheckboxValue;
                                             (currentOption as DotnetTemplateOptionCheckbox).Value = didSetCheckboxValue;
                                         }
@@ -292,19 +299,35 @@ namespace TelleBex.Models
                                 else
                                 {
                                     // Any other line after an option belongs to a dropdown, as one
-                                    // more choice.
+                                    // more choice when indented past "Type:", else as the wrapped
+                                    // end of the last choice's description. After a text option it
+                                    // is the wrapped end of the default.
                                     if (currentOption != null && currentOption is DotnetTemplateOptionDropdown)
                                     {
-                                        (currentOption as DotnetTemplateOptionDropdown).Items.Add(ParseDropdownItemLine(line));
+                                        if (lines[i].IndexOf(line) > optionIndent)
+                                            (currentOption as DotnetTemplateOptionDropdown).Items.Add(ParseDropdownItemLine(line));
+                                        else if ((currentOption as DotnetTemplateOptionDropdown).Items.Count > 0)
+                                            (currentOption as DotnetTemplateOptionDropdown).Items.Last().Description += " " + line;
+                                    }
+                                    else if (currentOption is DotnetTemplateOptionText)
+                                    {
+                                        (currentOption as DotnetTemplateOptionText).DefaultValue += line;
+                                        (currentOption as DotnetTemplateOptionText).Watermark += line;
                                     }
                                 }
                             }
+                            else if (!line.StartsWith("Type:"))
+                            {
+                                // Wrapped description; a wrapped "<value>" of the flag column is
+                                // dropped.
+                                currentDescription += " " + string.Join(" ", Utilities.SplitStringAndRemoveEmptyElements(line, "  ").Where(x => !x.StartsWith("<"))).Replace("--", "‑‑");
+                            }
                             else // generate an option
                             {
-                                // Only text, string and bool types get their own controls; any
-                                // other type line becomes a dropdown whose first item is parsed
-                                // from that type line.
-                                if (line.StartsWith("text") || line.StartsWith("string"))
+                                // Choice and bool types get their own controls; any other type
+                                // (text, string, integer…) becomes a text box.
+                                optionIndent = lines[i].IndexOf(line);
+                                if (!line.EndsWith(" choice") && !line.EndsWith(" bool"))
                                 {
                                     currentOption = new DotnetTemplateOptionText
                                     {
@@ -313,7 +336,7 @@ namespace TelleBex.Models
                                         IsOptional = line.Contains("Optional")
                                     };
                                 }
-                                else if (line.StartsWith("bool"))
+                                else if (line.EndsWith(" bool"))
                                 {
                                     currentOption = new DotnetTemplateOptionCheckbox
                                     {
@@ -329,12 +352,15 @@ namespace TelleBex.Models
                                         Flags = currentFlags,
                                         Description = currentDescription
                                     };
-                                    (currentOption as DotnetTemplateOptionDropdown).Items.Add(ParseDropdownItemLine(line));
                                 }
                                 options.Add(currentOption);
                                 shouldParseDescription = false;
                             }
                         }
+                    }
+                    else if (shouldReadOptions)
+                    {
+                        break;
                     }
                 }
             }

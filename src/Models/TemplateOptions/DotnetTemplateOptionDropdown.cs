@@ -58,9 +58,9 @@ namespace TelleBex.Models.TemplateOptions
 
         public override string GetCLIOutput(bool useMSBuildFormat = false)
         {
-            // An option is emitted only when the choice differs from the default, so a null
-            // SelectedValue throws here once Flags is non-empty.
-            if (Flags.Count > 0 && SelectedValue.Value != DefaultValue)
+            // An option is emitted only when a choice is made and differs from the default; a
+            // choice with no default (e.g. globaljson's --roll-forward) starts with none.
+            if (Flags.Count > 0 && SelectedValue != null && SelectedValue.Value != DefaultValue)
             {
                 if (useMSBuildFormat)
                     return GetMSBuildOutput(SelectedValue.Value);

@@ -52,8 +52,9 @@ namespace TelleBex.ViewModels.ProjectTabs
                 IsLoadingItemTypes = true; 
                 IsRunningAction = true;
 
-                // Only item templates are loaded, not project templates.
-                ProjectTemplateItems = await DotnetTemplate.GetAvailableTemplates(TemplateType.Item, true);
+                // Only item templates are loaded, not project templates, listed from the project's
+                // folder so those that need a project (class, interface…) are among them.
+                ProjectTemplateItems = await DotnetTemplate.GetAvailableTemplates(TemplateType.Item, true, Path.GetDirectoryName(Project.FilePath));
 
                 IsLoadingItemTypes = false;
                 IsRunningAction = false;
