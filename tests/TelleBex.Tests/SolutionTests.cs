@@ -31,7 +31,7 @@ public class SolutionTests : IClassFixture<PackedTool>
     }
 
     [Fact]
-    public async Task NewSolutionIsReportedAsTheFileTheSdkWrote()
+    public async Task NewSolutionAndAProjectAddedToIt()
     {
         string folder = TestEnvironment.NewFolder("newsln");
         CreatedProjects created = new();
@@ -47,6 +47,26 @@ public class SolutionTests : IClassFixture<PackedTool>
         Assert.True(solution.IsSolution);
         Assert.False(solution.DoesNotExistOnDisk);
         Assert.Equal("Store", solution.Name);
+
+        CreateProjectViewModel addProject = new(null, created, solution) { ProjectName = "Api", IsDryRun = true };
+        addProject.Initialize();
+        await TestEnvironment.WaitUntil(() => addProject.ProjectTemplates != null && !addProject.IsRunningAction);
+        addProject.SelectedProjectTemplateIndex = addProject.ProjectTemplates.FindIndex(x => x.ShortName == "console");
+        await TestEnvironment.WaitUntil(() => !addProject.IsRunningAction);
+        addProject.CreateProject.Execute(null);
+        await TestEnvironment.WaitUntil(() => !addProject.IsRunningAction);
+        Assert.Single(created.Reported);
+        addProject.IsDryRun = false;
+        addProject.CreateProject.Execute(null);
+        await TestEnvironment.WaitUntil(() => created.Reported.Count > 1 && !addProject.IsRunningAction);
+
+        (DotnetProject project, DotnetProject parent) = created.Reported[1];
+        Assert.Same(solution, parent);
+        Assert.Same(solution, project.Parent);
+        Assert.True(project.IsSubproject);
+        Assert.False(project.DoesNotExistOnDisk);
+        await solution.LoadSubprojects();
+        Assert.Equal(project.FilePath, Assert.Single(solution.Subprojects).FilePath);
     }
 
     [Fact]
