@@ -350,7 +350,7 @@ namespace TelleBex.ViewModels
             }
 
             //show the project adding prompt
-            var files = await FileUtilities.SelectProjectFilesAsync(SharedAPIUtilities.AppWindow, allowMultiselect: false);
+            var files = await FileUtilities.SelectProjectFilesAsync(SharedAPIUtilities.AppWindow, selectMultiple: false);
             
             //numbers of files
             var fileCount = files.Count();
@@ -518,7 +518,7 @@ namespace TelleBex.ViewModels
 
             // Only the primary button proceeds. Cancel or dismissing the dialog leaves everything
             // unchanged.
-            if(result == Common.Interfaces.ModernContentDialogResult.Primary)
+            if(result == Enums.DialogResult.PrimaryAction)
             {
                 //create a temp list for also removing child subprojects
                 List<DotnetProject> projectsToRemove = new List<DotnetProject>();
@@ -618,7 +618,7 @@ namespace TelleBex.ViewModels
         private async void LocateProjectOnDisk(DotnetProject project)
         {
             //show the project adding prompt
-            var files = await FileUtilities.SelectProjectFilesAsync(SharedAPIUtilities.AppWindow, allowMultiselect: false);
+            var files = await FileUtilities.SelectProjectFilesAsync(SharedAPIUtilities.AppWindow, selectMultiple: false);
 
             //numbers of files
             var fileCount = files.Count();

@@ -1,0 +1,74 @@
+using TelleBex.Helpers;
+using TelleBex.Models;
+using TelleBex.ViewModels;
+using Xunit;
+
+namespace TelleBex.Tests;
+
+public class ProjectHomeTests
+{
+    private static string NewFile(string folder, string name, string text)
+    {
+        string path = Path.Combine(TestEnvironment.NewFolder(folder), name);
+        File.WriteAllText(path, text);
+        return path;
+    }
+
+    private static async Task<ProjectHomeViewModel> FreshProjectHome()
+    {
+        ProjectHomeViewModel home = new(null);
+        await Task.Delay(200);
+        return home;
+    }
+
+    [Fact]
+    public async Task CreatedProjectsAreSavedAndLoadedBack()
+    {
+        File.Delete(Utilities.ProjectsSaveLocation);
+        ProjectHomeViewModel home = await FreshProjectHome();
+        DotnetProject solution = new(NewFile("zoo", "Zoo.slnx", "<Solution />"));
+        DotnetProject standalone = new(NewFile("beta", "Beta.csproj", "<Project />"));
+        DotnetProject subproject = new(NewFile("api", "Api.csproj", "<Project />")) { IsSubproject = true, Parent = solution };
+
+        home.CreatedNewProject(solution, new CreateSolutionViewModel(home, home), null);
+        home.CreatedNewProject(standalone, new CreateProjectViewModel(home, home), null);
+        home.CreatedNewProject(subproject, new CreateProjectViewModel(home, home, solution), solution);
+        await TestEnvironment.WaitUntil(() => File.Exists(Utilities.ProjectsSaveLocation) && File.ReadAllText(Utilities.ProjectsSaveLocation).Contains("Api.csproj"));
+
+        ProjectHomeViewModel reopened = new(null);
+        await TestEnvironment.WaitUntil(() => reopened.Projects.Count == 2);
+
+        Assert.Equal(new[] { "Beta", "Zoo" }, reopened.Projects.Select(x => x.Name));
+        DotnetProject loadedSubproject = Assert.Single(reopened.Projects[1].Subprojects);
+        Assert.Equal(subproject.UUID, loadedSubproject.UUID);
+        Assert.Same(reopened.Projects[1], loadedSubproject.Parent);
+    }
+
+    [Fact]
+    public async Task SelectingProjectsOpensTheirTabsOnce()
+    {
+        File.Delete(Utilities.ProjectsSaveLocation);
+        ProjectHomeViewModel home = await FreshProjectHome();
+        DotnetProject project = new(NewFile("web", "Web.csproj", "<Project />"));
+        DotnetProject solution = new(NewFile("suite", "Suite.slnx", "<Solution />"));
+
+        home.SelectedItem = project;
+        home.SelectedItem = solution;
+        home.SelectedItem = project;
+
+        Assert.Equal(2, home.Tabs.Count);
+        Assert.Equal(0, home.SelectedTabIndex);
+        var projectTab = Assert.IsType<ViewProjectViewModel>(home.Tabs[0]);
+        var solutionTab = Assert.IsType<ViewProjectViewModel>(home.Tabs[1]);
+        Assert.Equal(new[] { "Add Item", "Build", "Run", "Publish", "Restore", "Clean", "Run Tool", "macOS Packing", "Profiles" }, projectTab.Tabs.Select(x => x.TabName));
+        Assert.Equal(new[] { "Add Project", "Build", "Publish", "Clean", "Run Tool" }, solutionTab.Tabs.Select(x => x.TabName));
+
+        solutionTab.IsRunningAction = true;
+        home.CloseTab.Execute(solutionTab);
+        Assert.Equal(2, home.Tabs.Count);
+        solutionTab.IsRunningAction = false;
+        await TestEnvironment.WaitUntil(() => !solutionTab.IsRunningAction);
+        home.CloseTab.Execute(solutionTab);
+        Assert.Equal(new[] { projectTab }, home.Tabs);
+    }
+}
