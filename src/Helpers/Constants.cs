@@ -29,6 +29,11 @@ namespace TelleBex.Helpers
         public static string LicenseCheckURL = BaseAPIUrl + "/licensings/check-license";
         public static string TemporaryLicenseURL = BaseAPIUrl + "/licensings/temporary-license";
         public static string BrowsableToolListURL = System.Environment.GetEnvironmentVariable("TELLEBEX_TOOL_LIST_URL") ?? "https://tools-host.example/tmp/test-tools.json";
+        /// <summary>
+        /// NuGet.org's V3 service index, which the NuGet searches start from; NuGet.Protocol also
+        /// reads a folder path here as a feed.
+        /// </summary>
+        public static string NuGetOrgAPIIndex = "https://api.nuget.org/v3/index.json";
         public static string SuggestToolTemplateURL = "https://github.com/example-org/example-app/";
         public static string WindowsUpdatesURL = "https://vendor.example/download/windows/appcast.xml";
         /// <summary>

@@ -78,8 +78,9 @@ namespace TelleBex.Models
                         else
                         {
                             // The first non-empty line after the header, and the first after each
-                            // uninstall command, starts a new pack and is taken as its name.
-                            if (shouldReadPackageName)
+                            // uninstall command, starts a new pack and is taken as its name; the
+                            // "(No Items)" line of an empty listing is not a pack.
+                            if (shouldReadPackageName && line != "(No Items)")
                             {
                                 currentPack = new DotnetTemplatePack();
                                 currentPack.Name = line;

@@ -72,9 +72,9 @@ namespace TelleBex.ViewModels.Dialogs {
                     return "";
                 }
                 if (IsUpdate) {
-                    return "Update Tool";
+                    return "Update Template";
                 }
-                return "Add Tool";
+                return "Install Template";
             }
         }
         /// <summary>

@@ -1,0 +1,143 @@
+using Newtonsoft.Json;
+using NuGet.Protocol;
+using TelleBex.Enums;
+using TelleBex.Helpers;
+using TelleBex.Models;
+using TelleBex.Models.Commands;
+using TelleBex.ViewModels;
+using TelleBex.ViewModels.Dialogs;
+using Xunit;
+
+namespace TelleBex.Tests;
+
+/// <summary>
+/// The templates screen around its dialogs, which can't open here: what runs once a dialog closes
+/// with its primary button. Installed templates go to a template hive of their own
+/// (DOTNET_CLI_HOME), so the user's templates are neither read nor changed.
+/// </summary>
+public sealed class TemplateScreenTests : IDisposable
+{
+    private readonly string _previousCliHome = Environment.GetEnvironmentVariable("DOTNET_CLI_HOME");
+
+    public TemplateScreenTests()
+    {
+        Environment.SetEnvironmentVariable("DOTNET_CLI_HOME", TestEnvironment.NewFolder("template-hive"));
+    }
+
+    public void Dispose()
+    {
+        Environment.SetEnvironmentVariable("DOTNET_CLI_HOME", _previousCliHome);
+    }
+
+    private static string NewTemplateFolder()
+    {
+        string folder = TestEnvironment.NewFolder("template");
+        Directory.CreateDirectory(Path.Combine(folder, ".template.config"));
+        File.WriteAllText(Path.Combine(folder, ".template.config", "template.json"),
+            "{ \"identity\": \"TelleBex.Tests.Greeting\", \"name\": \"Greeting File\", \"shortName\": \"tbgreeting\", \"classifications\": [ \"Test\" ], \"tags\": { \"language\": \"C#\", \"type\": \"item\" } }");
+        File.WriteAllText(Path.Combine(folder, "greeting.txt"), "hello");
+        return folder;
+    }
+
+    private static async Task<ManageTemplatesViewModel> LoadedScreen()
+    {
+        ManageTemplatesViewModel screen = new(null);
+        await TestEnvironment.WaitUntil(() => !screen.IsRunningAction);
+        return screen;
+    }
+
+    [Fact]
+    public async Task FolderInstalledFromTheFirstTabIsListedAndItsUninstallRemovesIt()
+    {
+        string folder = NewTemplateFolder();
+        ManageTemplatesViewModel screen = await LoadedScreen();
+        // The listing of an empty hive says "(No Items)", which is no pack.
+        Assert.Empty(screen.InstalledTemplatePacks);
+
+        await screen.InstallFromDialog(new SearchForTemplateDialogViewModel { PackageName = folder });
+
+        DotnetTemplatePack pack = Assert.Single(screen.InstalledTemplatePacks);
+        Assert.Equal(folder, pack.Name);
+        DotnetTemplate template = Assert.Single(pack.Templates);
+        Assert.Equal("Greeting File (tbgreeting)", template.Name);
+        Assert.Equal(new[] { "C#" }, template.Languages.Select(x => x.Name));
+
+        await screen.RunUninstall(pack);
+
+        Assert.Empty(screen.InstalledTemplatePacks);
+        Assert.Empty(await DotnetTemplatePack.LoadInstalledTemplatePacks());
+    }
+
+    [Fact]
+    public async Task GitTabInstallsAFreshCloneAndTheSearchTabInstallsNothing()
+    {
+        string repository = NewTemplateFolder();
+        foreach (string arguments in new[] { "init -q", "add -A", "-c user.name=Test -c user.email=test@example.com commit -q -m Templates" })
+        {
+            Assert.True((await CommandRunner.RunOtherCommand(new CustomCmd { Arguments = arguments, StartDirectory = repository }, "git")).DidSucceed, arguments);
+        }
+        ManageTemplatesViewModel screen = await LoadedScreen();
+        using RecordingDisplayer console = new();
+        // The first tab's fields are left filled in, and must not be used for the clone.
+        SearchForTemplateDialogViewModel dialog = new() { PackageName = "No.Such.Package", Version = "9.9.9", SelectedTabIndex = 1, GitCloneURL = repository };
+
+        await screen.InstallFromDialog(dialog);
+        Assert.Empty(console.Lines);
+
+        dialog.SelectedTabIndex = 2;
+        await screen.InstallFromDialog(dialog);
+
+        DotnetTemplatePack pack = Assert.Single(screen.InstalledTemplatePacks);
+        Assert.StartsWith(Utilities.TemplatesSaveLocation, pack.Name);
+        Assert.Equal(Path.GetFileName(repository), Path.GetFileName(pack.Name));
+        Assert.Equal("hello", File.ReadAllText(Path.Combine(pack.Name, "greeting.txt")));
+        Assert.False(dialog.IsInstallingFromGit);
+        Assert.Contains(console.Lines, x => x.Type == ConsoleOutputType.CommandToExecute && x.Text.StartsWith($"git clone \"{repository}\""));
+
+        await screen.RunUninstall(pack);
+        Assert.Empty(screen.InstalledTemplatePacks);
+    }
+}
+
+public class NuGetSearchTests
+{
+    [Fact]
+    public async Task LoadVersionsFromAFolderFeedGivesEveryVersion()
+    {
+        string folder = TestEnvironment.NewFolder("feed");
+        await Dotnet.Run(folder, "new classlib -o Tiny");
+        await Dotnet.Run(folder, "pack Tiny -o feed -p:PackageId=TelleBex.Tiny -p:Version=1.0.0");
+        await Dotnet.Run(folder, "pack Tiny -o feed -p:PackageId=TelleBex.Tiny -p:Version=1.1.0");
+        string previousIndex = Constants.NuGetOrgAPIIndex;
+        Constants.NuGetOrgAPIIndex = Path.Combine(folder, "feed");
+        try
+        {
+            var result = await NuGetSearcher.LoadVersions("TelleBex.Tiny");
+
+            Assert.Equal(new[] { "1.0.0", "1.1.0" }, result.Data.Select(x => x.ToNormalizedString()).OrderBy(x => x));
+        }
+        finally
+        {
+            Constants.NuGetOrgAPIIndex = previousIndex;
+        }
+    }
+
+    [Fact]
+    public void SearchReplyKeepsAtMostTheCountAndReadsWhatFollowsTheData()
+    {
+        string reply = "{ \"@context\": { \"@vocab\": \"http://schema.nuget.org/schema#\" }, \"data\": [" +
+            "{ \"id\": \"First.Templates\", \"version\": \"2.0.0\", \"authors\": [ \"Ann\" ], \"totalDownloads\": 12, \"versions\": [ { \"version\": \"1.0.0\", \"downloads\": 2 }, { \"version\": \"2.0.0\", \"downloads\": 10 } ] }," +
+            "{ \"id\": \"Second.Templates\", \"version\": \"1.0.0\", \"tags\": [ \"a\", \"b\" ] }," +
+            "{ \"id\": \"Third.Templates\", \"version\": \"3.0.0\" } ], \"totalHits\": 42 }";
+        // Read as NuGetSearcher reads a search reply.
+        JsonSerializer serializer = JsonSerializer.Create(JsonExtensions.ObjectSerializationSettings);
+        serializer.Converters.Add(new V3SearchResultsConverter(2));
+
+        NuGetV3SearchResults results = serializer.Deserialize<NuGetV3SearchResults>(new JsonTextReader(new StringReader(reply)));
+
+        Assert.Equal(42, results.TotalHits);
+        Assert.Equal(new[] { "First.Templates 2.0.0", "Second.Templates 1.0.0" }, results.Data.Select(x => $"{x.Identity.Id} {x.Identity.Version}"));
+        Assert.Equal("Ann", results.Data[0].Authors);
+        Assert.Equal(12, results.Data[0].DownloadCount);
+    }
+}
