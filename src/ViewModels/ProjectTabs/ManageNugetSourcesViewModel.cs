@@ -236,9 +236,9 @@ namespace TelleBex.ViewModels.ProjectTabs
             var view = new AddUpdateNuGetSourceDialog(viewModel);
 
             var userEntry = await SharedAPIUtilities.ShowDialog(view);
-            // The dialog's own button handling reports ContentDialogResult.None for a confirmed
-            // entry, so None is the success case here, not a dismissal.
-            if (userEntry == ContentDialogResult.None)
+            // Only the confirmed dialog (its primary button, PrimaryAction) is the success case;
+            // cancelling or closing it changes nothing.
+            if (userEntry == Enums.DialogResult.PrimaryAction)
             {
                 // An empty path means a global add, with no --configfile target.
                 var configFilePath = "";
@@ -297,7 +297,7 @@ namespace TelleBex.ViewModels.ProjectTabs
             var view = new AddUpdateNuGetSourceDialog(viewModel);
 
             var userEntry = await SharedAPIUtilities.ShowDialog(view);
-            if (userEntry == ContentDialogResult.None)
+            if (userEntry == Enums.DialogResult.PrimaryAction)
             {
                 var command = new AddUpdateSourceCmd()
                 {

@@ -3,7 +3,6 @@ using TelleBex.Interfaces;
 using TelleBex.Models;
 using TelleBex.Models.Commands;
 using TelleBex.Models.Commands.ProjectPackageCommands;
-using TelleBex.Models.Results;
 using TelleBex.ViewModels.Dialogs;
 using TelleBex.Views.Dialogs;
 using System;
@@ -190,7 +189,7 @@ namespace TelleBex.ViewModels.ProjectTabs
 
             //load project packages into the view, intentionally
             //unload any outdated package info
-            var packages = await ProjectPackage.LoadProjectPackages(Project.FilePath);
+            var packages = await ProjectPackage.LoadProjectPackages(Project.FilePath, false);
             foreach (var item in packages)
             {
                 ProjectPackages.Add(item);
@@ -225,7 +224,7 @@ namespace TelleBex.ViewModels.ProjectTabs
             }
 
             //load outdated packages
-            var packages = await ProjectPackage.LoadProjectPackages(Project.FilePath, shouldLoadOutdatedPackages: true);
+            var packages = await ProjectPackage.LoadProjectPackages(Project.FilePath, checkOutdated: true);
             foreach (var item in packages)
             {
                 // Matching is by name only. If several entries share a name, only the first one
@@ -268,7 +267,7 @@ namespace TelleBex.ViewModels.ProjectTabs
 
             var result = await SharedAPIUtilities.ShowDialog(new AddUpdateProjectPackageDialog(viewModel));
 
-            if (result == Common.Interfaces.ModernContentDialogResult.Primary)
+            if (result == Enums.DialogResult.PrimaryAction)
             {
                 // The flag is raised only after the dialog is accepted, so a cancelled dialog
                 // never marks the tab busy.
