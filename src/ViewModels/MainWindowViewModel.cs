@@ -16,6 +16,7 @@ internal class MainWindowViewModel : ChangeNotifier, IChangeViewModel
 	public MainWindowViewModel()
 	{
 		CommandRunner.GetSecureInput = () => SecureInputForConsole;
+		PushViewModel(new HomeViewModel(this));
 	}
 
 	public BaseViewModel CurrentViewModel => _viewModels.Count > 0 ? _viewModels.Peek() : null;

@@ -43,18 +43,14 @@ namespace ModernWpf.Controls
     {
         public static readonly DependencyProperty TitleProperty = DependencyProperty.Register(nameof(Title), typeof(object), typeof(ContentDialog));
         public static readonly DependencyProperty PrimaryButtonTextProperty = DependencyProperty.Register(nameof(PrimaryButtonText), typeof(string), typeof(ContentDialog), new PropertyMetadata(""));
-        public static readonly DependencyProperty SecondaryButtonTextProperty = DependencyProperty.Register(nameof(SecondaryButtonText), typeof(string), typeof(ContentDialog), new PropertyMetadata(""));
         public static readonly DependencyProperty CloseButtonTextProperty = DependencyProperty.Register(nameof(CloseButtonText), typeof(string), typeof(ContentDialog), new PropertyMetadata(""));
-        public static readonly DependencyProperty IsPrimaryButtonEnabledProperty = DependencyProperty.Register(nameof(IsPrimaryButtonEnabled), typeof(bool), typeof(ContentDialog), new PropertyMetadata(true));
 
         private Window _window;
         private ContentDialogResult _result;
 
         public object Title { get => GetValue(TitleProperty); set => SetValue(TitleProperty, value); }
         public string PrimaryButtonText { get => (string)GetValue(PrimaryButtonTextProperty); set => SetValue(PrimaryButtonTextProperty, value); }
-        public string SecondaryButtonText { get => (string)GetValue(SecondaryButtonTextProperty); set => SetValue(SecondaryButtonTextProperty, value); }
         public string CloseButtonText { get => (string)GetValue(CloseButtonTextProperty); set => SetValue(CloseButtonTextProperty, value); }
-        public bool IsPrimaryButtonEnabled { get => (bool)GetValue(IsPrimaryButtonEnabledProperty); set => SetValue(IsPrimaryButtonEnabledProperty, value); }
 
         public event ContentDialogButtonClickHandler PrimaryButtonClick;
         public event ContentDialogClosingHandler Closing;
@@ -64,7 +60,6 @@ namespace ModernWpf.Controls
             _result = ContentDialogResult.None;
             StackPanel buttons = new() { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right };
             AddButton(buttons, PrimaryButtonTextProperty, ContentDialogResult.Primary, true);
-            AddButton(buttons, SecondaryButtonTextProperty, ContentDialogResult.Secondary, false);
             AddButton(buttons, CloseButtonTextProperty, ContentDialogResult.None, false);
             DockPanel.SetDock(buttons, Dock.Bottom);
             DockPanel layout = new() { Margin = new Thickness(12) };
@@ -105,10 +100,6 @@ namespace ModernWpf.Controls
                 return;
             }
             Button button = new() { Content = GetValue(textProperty), MinWidth = 80, Margin = new Thickness(4, 12, 0, 0), IsDefault = isPrimary, IsCancel = result == ContentDialogResult.None };
-            if (isPrimary)
-            {
-                button.SetBinding(IsEnabledProperty, new System.Windows.Data.Binding(nameof(IsPrimaryButtonEnabled)) { Source = this });
-            }
             button.Click += (s, e) =>
             {
                 ContentDialogButtonClickEventArgs args = new();
