@@ -187,7 +187,7 @@ public class MacOSPackingTests : IClassFixture<MacOSPackingTests.ConsoleProject>
 
         vm.SaveMacOSPackingSettings.Execute(null);
         string path = Utilities.GetMacOSPackingSettingsSaveLocation(project.Profiles[0]);
-        await TestEnvironment.WaitUntil(() => IsComplete(path), 10);
+        await TestEnvironment.WaitUntil(() => TestEnvironment.IsSaved<SavedMacOSPackingSettings>(path, x => true, Utilities.GetDotnetOptionSerializerOptions()));
         vm.SelectedProfileIndex = 1;
 
         Assert.Equal("Shop", vm.OutputName);
@@ -196,9 +196,10 @@ public class MacOSPackingTests : IClassFixture<MacOSPackingTests.ConsoleProject>
         // A new tab reads the file, as after a restart.
         MacOSPackingViewModel reopened = new(project);
         reopened.Initialize();
-        await TestEnvironment.WaitUntil(() => reopened.OutputName == "Shop Deluxe", 10);
+        // The container index is set after the lists, so it is waited on last.
+        await TestEnvironment.WaitUntil(() => reopened.SelectedAppContainerTypeIndex == (int)AppContainerOption.DMG);
 
-        Assert.Equal((int)AppContainerOption.DMG, reopened.SelectedAppContainerTypeIndex);
+        Assert.Equal("Shop Deluxe", reopened.OutputName);
         InfoPlistKeyValuePair value = Assert.Single(reopened.OtherBundleValues);
         Assert.Equal(("LSMinimumSystemVersion", InfoPlistKeyValueType.String, "11.0"), (value.Key, value.Type, value.Value));
         AdditionalMacAppFile file = Assert.Single(reopened.FilesToCopyIntoAppBundle);
@@ -207,17 +208,6 @@ public class MacOSPackingTests : IClassFixture<MacOSPackingTests.ConsoleProject>
             reopened.EntitlementOptions.Where(x => x.Value).Select(x => x.InputEnumNumber));
     }
 
-    private static bool IsComplete(string settingsPath)
-    {
-        try
-        {
-            return JsonSerializer.Deserialize<SavedMacOSPackingSettings>(File.ReadAllText(settingsPath), Utilities.GetDotnetOptionSerializerOptions()) != null;
-        }
-        catch (Exception)
-        {
-            return false;
-        }
-    }
 }
 
 /// <summary>

@@ -14,6 +14,9 @@ public class ProjectHomeTests
         return path;
     }
 
+    private static Task SavedWith(Func<System.Collections.ObjectModel.ObservableCollection<DotnetProject>, bool> check) =>
+        TestEnvironment.WaitUntil(() => TestEnvironment.IsSaved(Utilities.ProjectsSaveLocation, check));
+
     private static async Task<ProjectHomeViewModel> FreshProjectHome()
     {
         ProjectHomeViewModel home = new(null);
@@ -31,9 +34,11 @@ public class ProjectHomeTests
         DotnetProject subproject = new(NewFile("api", "Api.csproj", "<Project />")) { IsSubproject = true, Parent = solution };
 
         home.CreatedNewProject(solution, new CreateSolutionViewModel(home, home), null);
+        await SavedWith(x => x.Count == 1);
         home.CreatedNewProject(standalone, new CreateProjectViewModel(home, home), null);
+        await SavedWith(x => x.Count == 2);
         home.CreatedNewProject(subproject, new CreateProjectViewModel(home, home, solution), solution);
-        await TestEnvironment.WaitUntil(() => File.Exists(Utilities.ProjectsSaveLocation) && File.ReadAllText(Utilities.ProjectsSaveLocation).Contains("Api.csproj"));
+        await SavedWith(x => x.Any(p => p.Subprojects.Count == 1));
 
         ProjectHomeViewModel reopened = new(null);
         await TestEnvironment.WaitUntil(() => reopened.Projects.Count == 2);

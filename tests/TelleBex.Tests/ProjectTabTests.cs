@@ -2,6 +2,7 @@ using System.Text.RegularExpressions;
 using TelleBex.Enums;
 using TelleBex.Helpers;
 using TelleBex.Models;
+using TelleBex.Models.SavedSettings;
 using TelleBex.Models.TemplateOptions;
 using TelleBex.ViewModels.ProjectTabs;
 using Xunit;
@@ -61,13 +62,11 @@ public class ProjectTabTests : IClassFixture<ConsoleProjectFixture>
         build.ExtraMSBuildOptions = "-p:Greeting=Hi";
         build.SaveBuildSettings.Execute(null);
         string saved = Utilities.GetBuildSettingsSaveLocation(_fixture.Project.Profiles[0]);
-        await TestEnvironment.WaitUntil(() => File.Exists(saved) && new FileInfo(saved).Length > 0);
-        await Task.Delay(200);
+        await TestEnvironment.WaitUntil(() => TestEnvironment.IsSaved<SavedBuildSettings>(saved, x => x.MSBuildOptions == "-p:Greeting=Hi", Utilities.GetDotnetOptionSerializerOptions()));
 
         BuildViewModel reopened = new(_fixture.Project);
         reopened.Initialize();
-        await TestEnvironment.WaitUntil(() => reopened.ExtraMSBuildOptions == "-p:Greeting=Hi");
-        Assert.True(Option<DotnetTemplateOptionCheckbox>(reopened.BuildOptions, StandardDotnetOptions.NoRestore).Value);
+        await TestEnvironment.WaitUntil(() => reopened.ExtraMSBuildOptions == "-p:Greeting=Hi" && Option<DotnetTemplateOptionCheckbox>(reopened.BuildOptions, StandardDotnetOptions.NoRestore).Value);
     }
 
     [Fact]

@@ -43,6 +43,23 @@ internal static class TestEnvironment
     }
 
     /// <summary>
+    /// True once the file holds complete JSON of T that passes the check; saves run in async-void
+    /// commands.
+    /// </summary>
+    public static bool IsSaved<T>(string path, Func<T, bool> check, System.Text.Json.JsonSerializerOptions options = null)
+    {
+        try
+        {
+            T saved = System.Text.Json.JsonSerializer.Deserialize<T>(File.ReadAllText(path), options);
+            return saved != null && check(saved);
+        }
+        catch (Exception)
+        {
+            return false;
+        }
+    }
+
+    /// <summary>
     /// Waits, within a bound, for an async-void command to finish.
     /// </summary>
     public static async Task WaitUntil(Func<bool> condition, int seconds = 120)
