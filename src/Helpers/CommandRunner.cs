@@ -82,19 +82,13 @@ namespace TelleBex.Helpers
             // Makes sure the last output lines have been received.
             process.WaitForExit();
 
-            lock (output)
+            return new CommandResult
             {
-                lock (errors)
-                {
-                    return new CommandResult
-                    {
-                        Code = process.ExitCode,
-                        Output = string.Join(Environment.NewLine, output),
-                        Errors = string.Join(Environment.NewLine, errors),
-                        RanSilently = command.RunSilently,
-                    };
-                }
-            }
+                Code = process.ExitCode,
+                Output = string.Join(Environment.NewLine, output),
+                Errors = string.Join(Environment.NewLine, errors),
+                RanSilently = command.RunSilently,
+            };
         }
 
         private static void ReceiveLine(string line, List<string> lines, ConsoleOutputType outputType)

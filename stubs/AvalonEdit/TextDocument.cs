@@ -34,8 +34,6 @@ namespace ICSharpCode.AvalonEdit.Document
             _lines.Add(new DocumentLine(1, 0));
         }
 
-        public string Text => _text.ToString();
-        public int TextLength => _text.Length;
         public IList<DocumentLine> Lines => _lines.AsReadOnly();
         public int LineCount => _lines.Count;
 

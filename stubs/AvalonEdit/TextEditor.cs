@@ -40,7 +40,6 @@ namespace ICSharpCode.AvalonEdit
 
         public TextDocument Document { get; } = new();
         public TextArea TextArea { get; } = new();
-        public string Text => Document.Text;
 
         public void AppendText(string textData)
         {

@@ -27,12 +27,9 @@ namespace ModernWpf.Controls
 
     public class ContentDialogClosingEventArgs
     {
-        public ContentDialogClosingEventArgs(ContentDialogResult result)
-        {
-            Result = result;
-        }
-
-        public ContentDialogResult Result { get; }
+        /// <summary>
+        /// True keeps the dialog open.
+        /// </summary>
         public bool Cancel { get; set; }
     }
 
@@ -78,7 +75,7 @@ namespace ModernWpf.Controls
             };
             _window.Closing += (s, e) =>
             {
-                ContentDialogClosingEventArgs args = new(_result);
+                ContentDialogClosingEventArgs args = new();
                 Closing?.Invoke(this, args);
                 e.Cancel = args.Cancel;
             };
