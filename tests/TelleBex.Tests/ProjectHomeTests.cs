@@ -1,6 +1,8 @@
 using TelleBex.Helpers;
+using TelleBex.Interfaces;
 using TelleBex.Models;
 using TelleBex.ViewModels;
+using TelleBex.ViewModels.ProjectTabs;
 using Xunit;
 
 namespace TelleBex.Tests;
@@ -22,6 +24,24 @@ public class ProjectHomeTests
         ProjectHomeViewModel home = new(null);
         await Task.Delay(200);
         return home;
+    }
+
+    /// <summary>
+    /// An opened tab's first tab lists templates in the background; they finish before the next test.
+    /// </summary>
+    private static async Task FirstTabsLoaded(params IProjectTabItem[] tabs)
+    {
+        foreach (ViewProjectViewModel tab in tabs.Cast<ViewProjectViewModel>())
+        {
+            if (tab.Tabs[0] is AddItemViewModel addItem)
+            {
+                await TestEnvironment.WaitUntil(() => addItem.ProjectTemplateItems != null && !addItem.IsRunningAction && (addItem.TemplateOptions != null || addItem.ProjectTemplateItems.Count == 0));
+            }
+            else if (tab.Tabs[0] is CreateProjectViewModel addProject)
+            {
+                await TestEnvironment.WaitUntil(() => addProject.TemplateOptions != null && !addProject.IsRunningAction);
+            }
+        }
     }
 
     [Fact]
@@ -47,6 +67,7 @@ public class ProjectHomeTests
         DotnetProject loadedSubproject = Assert.Single(reopened.Projects[1].Subprojects);
         Assert.Equal(subproject.UUID, loadedSubproject.UUID);
         Assert.Same(reopened.Projects[1], loadedSubproject.Parent);
+        await FirstTabsLoaded(home.Tabs.ToArray());
     }
 
     [Fact]
@@ -75,5 +96,7 @@ public class ProjectHomeTests
         await TestEnvironment.WaitUntil(() => !solutionTab.IsRunningAction);
         home.CloseTab.Execute(solutionTab);
         Assert.Equal(new[] { projectTab }, home.Tabs);
+
+        await FirstTabsLoaded(projectTab, solutionTab);
     }
 }

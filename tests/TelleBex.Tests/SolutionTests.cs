@@ -50,7 +50,7 @@ public class SolutionTests : IClassFixture<PackedTool>
 
         CreateProjectViewModel addProject = new(null, created, solution) { ProjectName = "Api", IsDryRun = true };
         addProject.Initialize();
-        await TestEnvironment.WaitUntil(() => addProject.ProjectTemplates != null && !addProject.IsRunningAction);
+        await TestEnvironment.WaitUntil(() => addProject.TemplateOptions != null && !addProject.IsRunningAction);
         addProject.SelectedProjectTemplateIndex = addProject.ProjectTemplates.FindIndex(x => x.ShortName == "console");
         await TestEnvironment.WaitUntil(() => !addProject.IsRunningAction);
         addProject.CreateProject.Execute(null);
