@@ -25,7 +25,7 @@ namespace TelleBex.Helpers
             dlg.AddExtension = true;
             // Filter entries alternate display name and pattern; the first pair, which combines
             // every project type, is the default selection.
-            dlg.Filter = "Project Files|*.sln;*.csproj;*.fsproj;*.vbproj|Visual Studio Solutions|*.sln|C# Projects|*.csproj|F# Projects|*.fsproj|VB Projects|*.vbproj|All Files (*.*)|*.*";
+            dlg.Filter = "Project Files|*.sln;*.slnx;*.csproj;*.fsproj;*.vbproj|Visual Studio Solutions|*.sln;*.slnx|C# Projects|*.csproj|F# Projects|*.fsproj|VB Projects|*.vbproj|All Files (*.*)|*.*";
             dlg.Title = "Choose File...";
             dlg.Multiselect = selectMultiple;
 
@@ -167,8 +167,8 @@ namespace TelleBex.Helpers
                 extensionsBuilder.Append(extensionWithName);
             }
 
-            // With no extensions this yields "|All Files (*.*)|*.*", with a leading bar.
-            string allFilesPart = string.Format("{0}|All Files (*.*)|*.*", extensionsBuilder.ToString().Trim());
+            // The bar before "All Files" comes only after the extensions there are.
+            string allFilesPart = string.Format("{0}All Files (*.*)|*.*", extensionsBuilder.Length > 0 ? extensionsBuilder.ToString().Trim() + "|" : "");
             unifiedDlg.Filter = allFilesPart;
 
             if (!String.IsNullOrWhiteSpace(beginPath))

@@ -75,7 +75,7 @@ namespace TelleBex.Helpers
 
                 // take=100 matches the count given to V3SearchResultsConverter. Null search terms
                 // become an empty query.
-                var jString = await webClient.GetStringAsync($"{searchAuthenticatedAPIIndex}?packageType={packageType}&sortby=relevance&take=100&q={Uri.EscapeDataString(searchTerms ?? "")}");
+                var jString = await webClient.GetStringAsync($"{searchAuthenticatedAPIIndex}?packageType={packageType}&sortby=relevance&take=100&prerelease={includePrerelease.ToString().ToLowerInvariant()}&q={Uri.EscapeDataString(searchTerms ?? "")}");
 
                 var newtonsoftConvertersSerializer = Newtonsoft.Json.JsonSerializer.Create(JsonExtensions.ObjectSerializationSettings);
 

@@ -437,11 +437,9 @@ namespace TelleBex.ViewModels
                 parentSolution.SortSubprojects();
 
 
-                //if unlicensed and there's still room for a tab, go ahead and select the new project
-                if (!LicenseManager.IsLicensed && Tabs.Count < LicenseManager.MaxTabs)
+                //if licensed or there's still room for a tab, go ahead and select the new project
+                if (LicenseManager.IsLicensed || Tabs.Count < LicenseManager.MaxTabs)
                 {
-                    // When licensed, this condition is false and the new subproject is not opened.
-                    // Only unlicensed users with a free tab slot get it selected automatically.
                     SelectedItem = project;
                 }
 

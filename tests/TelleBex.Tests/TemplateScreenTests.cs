@@ -1,3 +1,5 @@
+using System.Net;
+using System.Text;
 using Newtonsoft.Json;
 using NuGet.Protocol;
 using TelleBex.Enums;
@@ -102,19 +104,21 @@ public sealed class TemplateScreenTests : IDisposable
 public class NuGetSearchTests
 {
     [Fact]
-    public async Task LoadVersionsFromAFolderFeedGivesEveryVersion()
+    public async Task LoadVersionsFromAFolderFeedListsEveryVersionNewestFirst()
     {
         string folder = TestEnvironment.NewFolder("feed");
         await Dotnet.Run(folder, "new classlib -o Tiny");
-        await Dotnet.Run(folder, "pack Tiny -o feed -p:PackageId=TelleBex.Tiny -p:Version=1.0.0");
-        await Dotnet.Run(folder, "pack Tiny -o feed -p:PackageId=TelleBex.Tiny -p:Version=1.1.0");
+        await Dotnet.Run(folder, "pack Tiny -o feed -p:PackageId=TelleBex.Tiny -p:Version=9.0.0");
+        await Dotnet.Run(folder, "pack Tiny -o feed -p:PackageId=TelleBex.Tiny -p:Version=10.0.0");
         string previousIndex = Constants.NuGetOrgAPIIndex;
         Constants.NuGetOrgAPIIndex = Path.Combine(folder, "feed");
         try
         {
-            var result = await NuGetSearcher.LoadVersions("TelleBex.Tiny");
+            SearchForTemplateDialogViewModel dialog = new() { PackageName = "TelleBex.Tiny" };
+            dialog.LoadVersions.Execute(null);
+            await TestEnvironment.WaitUntil(() => dialog.VersionResults != null && !dialog.IsLoadingVersions);
 
-            Assert.Equal(new[] { "1.0.0", "1.1.0" }, result.Data.Select(x => x.ToNormalizedString()).OrderBy(x => x));
+            Assert.Equal(new[] { "10.0.0", "9.0.0" }, dialog.VersionResults.Select(x => x.ToNormalizedString()));
         }
         finally
         {
@@ -139,5 +143,48 @@ public class NuGetSearchTests
         Assert.Equal(new[] { "First.Templates 2.0.0", "Second.Templates 1.0.0" }, results.Data.Select(x => $"{x.Identity.Id} {x.Identity.Version}"));
         Assert.Equal("Ann", results.Data[0].Authors);
         Assert.Equal(12, results.Data[0].DownloadCount);
+    }
+
+    [Fact]
+    public async Task TemplateSearchAsksForPrereleasesOnlyWhenTheyAreIncluded()
+    {
+        string url = $"http://127.0.0.1:{TestEnvironment.FreePort()}/";
+        using HttpListener listener = new();
+        listener.Prefixes.Add(url);
+        listener.Start();
+        List<string> queries = new();
+        _ = Task.Run(async () =>
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context = await listener.GetContextAsync();
+                string reply = context.Request.Url.AbsolutePath == "/index.json"
+                    ? $"{{ \"version\": \"3.0.0\", \"resources\": [ {{ \"@id\": \"{url}query\", \"@type\": \"SearchQueryService/3.5.0\" }} ] }}"
+                    : "{ \"totalHits\": 1, \"data\": [ { \"id\": \"Some.Templates\", \"version\": \"2.0.0-beta\" } ] }";
+                if (context.Request.Url.AbsolutePath == "/query")
+                {
+                    lock (queries) queries.Add(context.Request.Url.Query);
+                }
+                context.Response.ContentType = "application/json";
+                await context.Response.OutputStream.WriteAsync(Encoding.UTF8.GetBytes(reply));
+                context.Response.Close();
+            }
+        });
+        string previousIndex = Constants.NuGetOrgAPIIndex;
+        Constants.NuGetOrgAPIIndex = url + "index.json";
+        try
+        {
+            var withPrerelease = await NuGetSearcher.SearchForToolOrTemplate("some", true, NuGetSearcher.NuGetSearchType.Templates);
+            await NuGetSearcher.SearchForToolOrTemplate("some", false, NuGetSearcher.NuGetSearchType.Templates);
+
+            Assert.Equal("Some.Templates", Assert.Single(withPrerelease.Data).Metadata.Identity.Id);
+            Assert.Contains("packageType=template", queries[0]);
+            Assert.Contains("prerelease=true", queries[0]);
+            Assert.Contains("prerelease=false", queries[1]);
+        }
+        finally
+        {
+            Constants.NuGetOrgAPIIndex = previousIndex;
+        }
     }
 }

@@ -347,9 +347,8 @@ namespace TelleBex.ViewModels.Dialogs {
             // Any previous version selection is cleared because it may not exist in the new list.
             SelectedVersion = null;
             var results = await NuGetSearcher.LoadVersions(PackageName, IncludePreRelease);
-            // Versions are sorted by their original version string in descending text order. This
-            // is not semantic version order, so for example "9.0.0" sorts above "10.0.0".
-            VersionResults = results.Data.OrderByDescending(x=>x.OriginalVersion).ToList();
+            // Versions are sorted newest first, by version, so "10.0.0" sorts above "9.0.0".
+            VersionResults = results.Data.OrderByDescending(x=>x).ToList();
             IsLoadingVersions = false;
         }
         private void ChooseTemplateFromSearch(NuGetPackageInfo info) {

@@ -315,6 +315,7 @@ namespace TelleBex.ViewModels.ProjectTabs
                     UsesDefaultOutputDirectory = profile.UsesDefaultOutputDirectory,
                     OutputDirectory = profile.OutputDirectory
                 };
+                await selectedProjectForCopy.LoadProfiles();
                 selectedProjectForCopy.Profiles.Add(newProfile);
 
                 selectedProjectForCopy.SortProfiles();
