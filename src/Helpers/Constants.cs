@@ -16,7 +16,7 @@ namespace TelleBex.Helpers
         public static string LinuxAuthToken = "YOUR_LINUX_API_TOKEN";
         /// <summary>
         /// TELLEBEX_API_URL and TELLEBEX_TOOL_LIST_URL, when set, point the program at another
-        /// server (the stand-in in stubs/VendorApi).
+        /// server.
         /// </summary>
         public static string BaseAPIUrl = System.Environment.GetEnvironmentVariable("TELLEBEX_API_URL") ?? "https://vendor.example/api/v1";
         public static string BaseWebsiteUrl = "https://vendor.example/";

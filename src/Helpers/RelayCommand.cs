@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Input;
 
 namespace TelleBex.Helpers
 {
@@ -25,14 +26,10 @@ namespace TelleBex.Helpers
         }
     }
 
-}
-
-namespace TelleBex.Helpers
-{
     /// <summary>
     /// Runs the given action with the command parameter; canExecute defaults to always true.
     /// </summary>
-    public class RelayCommand<T> : System.Windows.Input.ICommand
+    public class RelayCommand<T> : ICommand
     {
         private readonly Action<T> _execute;
         private readonly Func<T, bool> _canExecute;
@@ -50,8 +47,8 @@ namespace TelleBex.Helpers
 
         public event EventHandler CanExecuteChanged
         {
-            add => System.Windows.Input.CommandManager.RequerySuggested += value;
-            remove => System.Windows.Input.CommandManager.RequerySuggested -= value;
+            add => CommandManager.RequerySuggested += value;
+            remove => CommandManager.RequerySuggested -= value;
         }
 
         public bool CanExecute(object parameter) => _canExecute == null || _canExecute(parameter is T value ? value : default);

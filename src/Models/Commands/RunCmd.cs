@@ -32,7 +32,7 @@ namespace TelleBex.Models.Commands
 
             if (!string.IsNullOrWhiteSpace(FilePath))
             {
-                // The project is given with --project, not positionally; the SDK here passes the
+                // The project is given with --project, not positionally; SDK 10 passes the
                 // deprecated -p on to the program.
                 sb.Append($" --project \"{FilePath}\"");
             }

@@ -469,7 +469,7 @@ namespace TelleBex.ViewModels.ProjectTabs
         /// <summary>
         /// Time between notarization status checks while Apple is still working on the upload.
         /// </summary>
-        public static TimeSpan NotarizationStatusCheckInterval { get; set; } = TimeSpan.FromSeconds(30);
+        internal static TimeSpan NotarizationStatusCheckInterval { get; set; } = TimeSpan.FromSeconds(30);
 
         public void Initialize()
         {

@@ -280,8 +280,6 @@ namespace TelleBex.ViewModels.ProjectTabs
                     {
                         using (FileStream fs = File.OpenRead(fileToCheck))
                         {
-                            // A file holding JSON null makes settings null and the next line
-                            // throws.
                             SavedRestoreSettings settings = await JsonSerializer.DeserializeAsync<SavedRestoreSettings>(fs, Utilities.GetDotnetOptionSerializerOptions());
 
                             _currentSavedSettings = settings;
@@ -301,7 +299,6 @@ namespace TelleBex.ViewModels.ProjectTabs
                 ShowOptions(null);
 
                 _currentSavedSettings = null;
-
             }
         }
 
