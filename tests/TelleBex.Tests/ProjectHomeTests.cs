@@ -19,13 +19,6 @@ public class ProjectHomeTests
     private static Task SavedWith(Func<System.Collections.ObjectModel.ObservableCollection<DotnetProject>, bool> check) =>
         TestEnvironment.WaitUntil(() => TestEnvironment.IsSaved(Utilities.ProjectsSaveLocation, check));
 
-    private static async Task<ProjectHomeViewModel> FreshProjectHome()
-    {
-        ProjectHomeViewModel home = new(null);
-        await Task.Delay(200);
-        return home;
-    }
-
     /// <summary>
     /// An opened tab's first tab lists templates in the background; they finish before the next test.
     /// </summary>
@@ -47,8 +40,9 @@ public class ProjectHomeTests
     [Fact]
     public async Task CreatedProjectsAreSavedAndLoadedBack()
     {
+        // With no saves file, the home's load ends before its constructor returns.
         File.Delete(Utilities.ProjectsSaveLocation);
-        ProjectHomeViewModel home = await FreshProjectHome();
+        ProjectHomeViewModel home = new(null);
         DotnetProject solution = new(NewFile("zoo", "Zoo.slnx", "<Solution />"));
         DotnetProject standalone = new(NewFile("beta", "Beta.csproj", "<Project />"));
         DotnetProject subproject = new(NewFile("api", "Api.csproj", "<Project />")) { IsSubproject = true, Parent = solution };
@@ -74,7 +68,7 @@ public class ProjectHomeTests
     public async Task SelectingProjectsOpensTheirTabsOnce()
     {
         File.Delete(Utilities.ProjectsSaveLocation);
-        ProjectHomeViewModel home = await FreshProjectHome();
+        ProjectHomeViewModel home = new(null);
         DotnetProject project = new(NewFile("web", "Web.csproj", "<Project />"));
         DotnetProject solution = new(NewFile("suite", "Suite.slnx", "<Solution />"));
 

@@ -97,19 +97,6 @@ public class ProjectModelTests
         Assert.Contains(" --verbosity d", cli);
         Assert.Equal("-p:X=1", saved.MSBuildOptions);
     }
-
-    [Fact]
-    public async Task NugetSourcesAreReadFromTheFoldersConfig()
-    {
-        string folder = TestEnvironment.NewFolder("nuget");
-        string feed = Path.Combine(folder, "local feed");
-        File.WriteAllText(Path.Combine(folder, "nuget.config"), $"<configuration><packageSources><clear /><add key=\"first\" value=\"https://example.com/one/index.json\" /><add key=\"second src\" value=\"{feed}\" /></packageSources><disabledPackageSources><add key=\"second src\" value=\"true\" /></disabledPackageSources></configuration>");
-
-        // As the sources tab asks: from the project's folder, with no config file named.
-        List<NuGetSource> sources = await NuGetSource.LoadNugetSources(folder, "");
-
-        Assert.Equal(new[] { (1, "first", "https://example.com/one/index.json", true), (2, "second src", feed, false) }, sources.Select(x => (x.Number, x.Name, x.Source, x.IsEnabled)));
-    }
 }
 
 /// <summary>

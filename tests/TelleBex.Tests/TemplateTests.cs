@@ -53,8 +53,9 @@ public class TemplateTests
     }
 
     [Fact]
-    public async Task WrappedHelpLinesStayWithTheirOptionAndChoice()
+    public async Task HelpLayoutsOfOtherTemplatesParse()
     {
+        // Help lines that wrap stay with their option and choice.
         List<DotnetTemplateOption> options = await DotnetTemplate.LoadOptionsForTemplate(new DotnetTemplate { ShortName = "mvc" });
 
         DotnetTemplateOptionDropdown auth = (DotnetTemplateOptionDropdown)options.Single(x => x.Flags.Contains("--auth"));
@@ -64,23 +65,15 @@ public class TemplateTests
         DotnetTemplateOption susi = options.Single(x => x.Flags.Contains("--susi-policy-id"));
         Assert.Equal(new[] { "-ssp", "--susi-policy-id" }, susi.Flags);
         Assert.Equal("The sign-in and sign-up policy ID for this project (use with IndividualB2C auth).", susi.Description);
-    }
 
-    [Fact]
-    public async Task ChoiceItemsEndBeforeTheNotesAfterThem()
-    {
-        List<DotnetTemplateOption> options = await DotnetTemplate.LoadOptionsForTemplate(new DotnetTemplate { ShortName = "mstest-class" });
-
+        // Choice items end before the notes after them.
+        options = await DotnetTemplate.LoadOptionsForTemplate(new DotnetTemplate { ShortName = "mstest-class" });
         DotnetTemplateOptionDropdown fixture = (DotnetTemplateOptionDropdown)options.Single();
         Assert.Equal(7, fixture.Items.Count);
         Assert.All(fixture.Items, x => Assert.EndsWith("fixture method" + (x.Value == "None" ? "s" : ""), x.Description));
-    }
 
-    [Fact]
-    public async Task CapitalisedFalseDefaultLeavesTheCheckboxOff()
-    {
-        List<DotnetTemplateOption> options = await DotnetTemplate.LoadOptionsForTemplate(new DotnetTemplate { ShortName = "buildprops" });
-
+        // A capitalised False default leaves the checkbox off.
+        options = await DotnetTemplate.LoadOptionsForTemplate(new DotnetTemplate { ShortName = "buildprops" });
         Assert.False(((DotnetTemplateOptionCheckbox)options.Single(x => x.Flags.Contains("--inherit"))).Value);
     }
 

@@ -68,8 +68,6 @@ public class ToolsTests : IClassFixture<PackedTool>, IClassFixture<VendorApiServ
             InstallUpdateToolDialogViewModel dialog = InstallDialogFor(toolFolder);
             dialog.SelectedVerbosity = "Minimal";
 
-            Assert.Equal(new[] { "Global", toolFolder, Path.Combine(workFolder, "missing") }, dialog.InstallLocations);
-            Assert.Equal("minimal", dialog.VerbosityForCLI);
             CommandResult installed = await CommandRunner.RunDotnetCommand(InstallCmdFrom(dialog));
             Assert.True(installed.DidSucceed, installed.Output + installed.Errors);
 

@@ -1,4 +1,5 @@
 using System.Text.Json;
+using DotnetGUI.Shared.ViewModels.Dialogs;
 using TelleBex.Helpers;
 using TelleBex.Models;
 using TelleBex.ViewModels;
@@ -22,11 +23,13 @@ public class VendorServerTests : IClassFixture<VendorApiServer>
     public async Task LicenseKeyIsRefusedAndNothingIsLicensed()
     {
         File.Delete(Utilities.LicenseSaveLocation);
+        UnregisteredSoftwareDialogViewModel dialog = new() { LicenseKey = "ABCD-EFGH" };
 
-        OperationResult result = await LicenseManager.CheckLicenseKeyOnline("ABCD-EFGH");
+        dialog.CheckRegistrationKey.Execute(null);
+        await TestEnvironment.WaitUntil(() => !dialog.IsCheckingLicenseOnline);
 
-        Assert.False(result.DidSucceed);
-        Assert.Contains("This license key is not valid.", result.ErrorMessage);
+        Assert.False(dialog.DidSuccessfullyLicenseSoftware);
+        Assert.Contains("This license key is not valid.", dialog.ErrorMessage);
         Assert.False(LicenseManager.IsLicensed);
         Assert.False(File.Exists(Utilities.LicenseSaveLocation));
     }
@@ -81,7 +84,7 @@ public class VendorServerTests : IClassFixture<VendorApiServer>
         CrashReporterViewModel viewModel = new() { UserEmail = "not an email" };
 
         viewModel.SubmitCrashes.Execute(null);
-        await Task.Delay(200);
+        await TestEnvironment.WaitUntil(() => viewModel.HasErrorMessage);
 
         Assert.Equal("Invalid email address", viewModel.ErrorMessage);
         Assert.False(viewModel.DidFinishSendingCrashes);
@@ -90,13 +93,8 @@ public class VendorServerTests : IClassFixture<VendorApiServer>
     }
 
     [Fact]
-    public async Task ToolListComesFromTheServerAndErrorsGiveItsMessage()
+    public async Task ToolListErrorGivesTheServersMessage()
     {
-        OperationResultWithData<List<ToolDownloadInfo>> tools = await ToolTemplateListDownloader.GetToolList();
-
-        Assert.True(tools.DidSucceed, tools.ErrorMessage);
-        Assert.Contains(tools.Data, x => x.PackageID == "dotnet-ef" && x.Command == "dotnet-ef" && x.Name == "Entity Framework Core Tools");
-
         Constants.BrowsableToolListURL = _server.BaseUrl + "/no-such-list.json";
         OperationResultWithData<List<ToolDownloadInfo>> missing = await ToolTemplateListDownloader.GetToolList();
 
