@@ -1,25 +1,25 @@
 using System;
+using System.Globalization;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 
 namespace TelleBex.Helpers
 {
     /// <summary>
-    /// Reads and writes DateTime values as strings using the current culture's format.
+    /// Writes DateTime values as round-trip strings, keeping milliseconds and kind, and reads them
+    /// back.
     /// </summary>
     class DateTimeConverter : JsonConverter<DateTime>
     {
         public override DateTime Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
         {
-            // Parsing follows the current culture, so text written under another culture may fail
-            // or be read wrongly.
-            return DateTime.Parse(reader.GetString());
+            // Round-trip text keeps its kind; other text is parsed with the current culture.
+            return DateTime.Parse(reader.GetString(), null, DateTimeStyles.RoundtripKind);
         }
 
         public override void Write(Utf8JsonWriter writer, DateTime value, JsonSerializerOptions options)
         {
-            // ToString() without a format drops milliseconds and time-zone information.
-            writer.WriteStringValue(value.ToString());
+            writer.WriteStringValue(value.ToString("o"));
         }
     }
 }

@@ -171,9 +171,9 @@ namespace TelleBex.Models
                                                 .Where(x => !string.IsNullOrWhiteSpace(x))
                                                 .ToList();
 
-                        // Only rows that split into exactly one column are kept, and they get an
-                        // empty Description.
-                        if (parts.Count == 1)
+                        // Rows hold the ID, manifest version and installation source; one-column
+                        // lines are notes. The ID is kept, with an empty Description.
+                        if (parts.Count > 1)
                         {
                             workloads.Add(new DotnetWorkload { WorkloadID = parts[0].Trim(), Description = "" });
                         }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
@@ -101,16 +102,23 @@ namespace TelleBex.Models
         public ICommand LoadVersions => new RelayCommand(LoadVersionsFromNuGet);
 
         /// <summary>
-        /// Versions are sorted newest first and the newest is preselected. An empty result leaves
-        /// SelectedVersion null.
+        /// Versions are sorted newest first and the newest is preselected. An empty or failed result
+        /// leaves SelectedVersion null.
         /// </summary>
         public async void LoadVersionsFromNuGet()
         {
             IsLoadingVersions = true;
             
-            IEnumerable<VersionInfo> versions = await Metadata.GetVersionsAsync();
-            Versions = versions.OrderByDescending(x => x.Version).ToList();
-            SelectedVersion = Versions.FirstOrDefault();
+            try
+            {
+                IEnumerable<VersionInfo> versions = await Metadata.GetVersionsAsync();
+                Versions = versions.OrderByDescending(x => x.Version).ToList();
+                SelectedVersion = Versions.FirstOrDefault();
+            }
+            catch (Exception)
+            {
+                // A failed request, such as a network error, leaves the package without versions.
+            }
             
             IsLoadingVersions = false;
         }

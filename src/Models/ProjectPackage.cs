@@ -156,14 +156,15 @@ namespace TelleBex.Models
                     string line = lines[i].Trim();
                     if (!shouldStartReadingItems)
                     {
-                        // Only the first matching header starts the rows; every later non-empty
-                        // line is parsed as a package.
+                        // Only the first matching header starts the rows; after it, each line that
+                        // starts with ">" is a package. Framework lines, later headers and notes
+                        // are skipped.
                         if (line.StartsWith("Top-level Package"))
                         {
                             shouldStartReadingItems = true;
                         }
                     }
-                    else if (!string.IsNullOrWhiteSpace(line))
+                    else if (line.StartsWith(">"))
                     {
                         List<string> dataParts = Utilities.SplitStringAndRemoveEmptyElements(line, "  ");
                         // ex:      > ASP.NETCore.Identity.MongoDbCore   2.0.0.466        2.0.0.513

@@ -287,7 +287,7 @@ internal class ProjectProfile : ChangeNotifier, IUuidHolder
         {
             if (useMSBuildFormat)
             {
-                builder.Append($" /p:RuntimeIdentifiers=\"{OtherRuntimeOption}\"");
+                builder.Append($" /p:RuntimeIdentifier=\"{OtherRuntimeOption}\"");
             }
             else
             {
@@ -299,7 +299,7 @@ internal class ProjectProfile : ChangeNotifier, IUuidHolder
         {
             if (useMSBuildFormat)
             {
-                builder.Append($" /p:RuntimeIdentifiers=\"{Utilities.RuntimeOptionToValue(Runtime)}\"");
+                builder.Append($" /p:RuntimeIdentifier=\"{Utilities.RuntimeOptionToValue(Runtime)}\"");
             }
             else
             {

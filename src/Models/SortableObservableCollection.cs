@@ -28,7 +28,7 @@ namespace TelleBex.Models
             var query = this.Select((item, index) => (Item: item, Index: index));
 
             // this is where you can change the sort criteria, ThenBy, etc.
-            query = Descending ? query.OrderBy(tuple => SortingSelector(tuple.Item)) : query.OrderByDescending(tuple => SortingSelector(tuple.Item)); 
+            query = Descending ? query.OrderByDescending(tuple => SortingSelector(tuple.Item)) : query.OrderBy(tuple => SortingSelector(tuple.Item)); 
 
             // Only the first misplaced item is moved; the resulting Move notification continues the sort
             foreach (var o in query.Select((tuple, index) => (tuple.Item, tuple.Index, NewIndex: index)).Where(o => o.Index != o.NewIndex))

@@ -15,7 +15,7 @@ namespace TelleBex.Models
             get => _packageID;
             set
             {
-                _packageID = value;
+                _packageID = value?.Trim();
                 NotifyPropertyChanged("PackageID");
             }
         }

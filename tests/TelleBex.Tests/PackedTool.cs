@@ -2,7 +2,8 @@ namespace TelleBex.Tests;
 
 /// <summary>
 /// A tiny tool that prints its arguments and working folder, packed once, offline, under the id
-/// of a tool the vendor's list offers and with a version nuget.org doesn't have.
+/// of a tool the vendor's list offers and with a version nuget.org doesn't have. Its folders' names
+/// hold spaces.
 /// </summary>
 public sealed class PackedTool
 {
@@ -12,8 +13,8 @@ public sealed class PackedTool
 
     public PackedTool()
     {
-        string project = TestEnvironment.NewFolder("echo-tool");
-        PackageFolder = TestEnvironment.NewFolder("packed");
+        string project = TestEnvironment.NewFolder("echo tool");
+        PackageFolder = TestEnvironment.NewFolder("packed tool");
         ConfigFile = Path.Combine(project, "nuget.config");
         File.WriteAllText(ConfigFile, "<configuration><packageSources><clear /></packageSources></configuration>");
         File.WriteAllText(Path.Combine(project, "EchoTool.csproj"), $"<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><OutputType>Exe</OutputType><TargetFramework>net10.0</TargetFramework><PackAsTool>true</PackAsTool><ToolCommandName>{Command}</ToolCommandName><PackageId>{PackageId}</PackageId><Version>{Version}</Version></PropertyGroup></Project>");

@@ -56,6 +56,21 @@ public class ProjectModelTests
     }
 
     [Fact]
+    public void SortableCollectionSortsInTheOrderItsDescendingFlagAsks()
+    {
+        SortableObservableCollection<int> ascending = new() { SortingSelector = x => x };
+        SortableObservableCollection<int> descending = new() { SortingSelector = x => x, Descending = true };
+        foreach (int value in new[] { 2, 3, 1 })
+        {
+            ascending.Add(value);
+            descending.Add(value);
+        }
+
+        Assert.Equal(new[] { 1, 2, 3 }, ascending);
+        Assert.Equal(new[] { 3, 2, 1 }, descending);
+    }
+
+    [Fact]
     public async Task ProfilesSavedAreLoadedWithTheirFields()
     {
         DotnetProject project = new("/nowhere/App/App.csproj");

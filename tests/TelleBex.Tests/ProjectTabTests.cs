@@ -126,6 +126,7 @@ public class ProjectTabTests : IClassFixture<ConsoleProjectFixture>
         ProjectProfile profile = new() { Framework = FrameworkOptions.Net80, Runtime = RuntimeOptions.LinuxX64, UsesDefaultOutputDirectory = true };
 
         Assert.Equal(" --framework \"net8.0\" --runtime \"linux-x64\"", profile.GetCommandLineOptions());
+        Assert.Equal(" /p:TargetFramework=\"net8.0\" /p:RuntimeIdentifier=\"linux-x64\"", profile.GetCommandLineOptions(useMSBuildFormat: true));
         foreach (FrameworkOptions framework in Enum.GetValues<FrameworkOptions>())
         {
             Assert.Equal(framework, Utilities.ValueToFrameworkOption(Utilities.FrameworkOptionToValue(framework)));

@@ -1,7 +1,9 @@
 using System.Net;
+using System.Reflection;
 using System.Text;
 using Newtonsoft.Json;
 using NuGet.Protocol;
+using NuGet.Protocol.Core.Types;
 using TelleBex.Enums;
 using TelleBex.Helpers;
 using TelleBex.Models;
@@ -127,6 +129,17 @@ public class NuGetSearchTests
     }
 
     [Fact]
+    public async Task VersionsThatFailToLoadLeaveTheResultWithoutVersions()
+    {
+        NuGetPackageInfo package = new(DispatchProxy.Create<IPackageSearchMetadata, FailingVersionsMetadata>());
+
+        package.LoadVersions.Execute(null);
+        await TestEnvironment.WaitUntil(() => package.IsDoneLoadingVersions, 10);
+
+        Assert.False(package.HasVersions);
+    }
+
+    [Fact]
     public void SearchReplyKeepsAtMostTheCountAndReadsWhatFollowsTheData()
     {
         string reply = "{ \"@context\": { \"@vocab\": \"http://schema.nuget.org/schema#\" }, \"data\": [" +
@@ -187,4 +200,13 @@ public class NuGetSearchTests
             Constants.NuGetOrgAPIIndex = previousIndex;
         }
     }
+}
+
+/// <summary>
+/// A search result whose versions request fails, as it does on a network error.
+/// </summary>
+public class FailingVersionsMetadata : DispatchProxy
+{
+    protected override object Invoke(MethodInfo targetMethod, object[] args) =>
+        targetMethod.Name == nameof(IPackageSearchMetadata.GetVersionsAsync) ? Task.FromException<IEnumerable<VersionInfo>>(new HttpRequestException("The feed timed out.")) : null;
 }

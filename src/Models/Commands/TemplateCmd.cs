@@ -52,7 +52,7 @@ namespace TelleBex.Models.Commands
             // the runner supplies it.
             if (IsUninstall && !string.IsNullOrWhiteSpace(UninstallCommandOverride))
             {
-                sb = new StringBuilder(UninstallCommandOverride.Replace("dotnet ", ""));
+                sb = new StringBuilder(UninstallCommandOverride.StartsWith("dotnet ") ? UninstallCommandOverride.Substring("dotnet ".Length) : UninstallCommandOverride);
             }
 
             return sb.ToString();

@@ -27,12 +27,14 @@ namespace TelleBex.Models.Commands
         }
 
         /// <summary>
-        /// Elevation is requested only outside Windows, and only for install, repair, uninstall and
-        /// history.
+        /// Elevation is requested only outside Windows, and only for install, repair, update,
+        /// uninstall and history.
         /// </summary>
         public override bool RunAsAdmin => !RuntimeInformation.IsOSPlatform(OSPlatform.Windows) && 
                                     (CmdType == Enums.WorkloadCmdType.Install || 
                                     CmdType == Enums.WorkloadCmdType.Repair || 
+                                    CmdType == Enums.WorkloadCmdType.Update || 
+                                    CmdType == Enums.WorkloadCmdType.UpdateManifests || 
                                      CmdType == Enums.WorkloadCmdType.Uninstall || 
                                      CmdType == Enums.WorkloadCmdType.History);
 

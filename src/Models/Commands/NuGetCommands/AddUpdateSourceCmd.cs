@@ -51,7 +51,7 @@ namespace TelleBex.Models.Commands.NuGetCommands
         {
             // Add takes the source URL as its positional argument, while update takes the source
             // name.
-            StringBuilder sb = new StringBuilder($"nuget {(IsAdding ? "add" : "update")} source {(IsAdding ? Source : Name)}");
+            StringBuilder sb = new StringBuilder($"nuget {(IsAdding ? "add" : "update")} source \"{(IsAdding ? Source : Name)}\"");
 
             if (IsAdding)
             {
@@ -69,7 +69,7 @@ namespace TelleBex.Models.Commands.NuGetCommands
 
             if (!string.IsNullOrWhiteSpace(Username))
             {
-                sb.Append($" --username {Username}");
+                sb.Append($@" --username ""{Username.Replace("\"", "\\\"")}""");
             }
 
             // The secure password becomes a normal string here and stays in memory as one.
@@ -82,8 +82,7 @@ namespace TelleBex.Models.Commands.NuGetCommands
                     sb.Append($" --password ************");
                 } else
                 {
-                    // Unquoted, so a password with spaces or quotes would break the argument list.
-                    sb.Append($" --password {unsecurePassword}");
+                    sb.Append($@" --password ""{unsecurePassword.Replace("\"", "\\\"")}""");
                 }
             }
 
@@ -139,7 +138,7 @@ namespace TelleBex.Models.Commands.NuGetCommands
 
             if (!string.IsNullOrWhiteSpace(ConfigFilePath))
             {
-                sb.Append($" --configfile {ConfigFilePath}");
+                sb.Append($" --configfile \"{ConfigFilePath}\"");
             }
 
             return sb.ToString();

@@ -32,8 +32,8 @@ namespace TelleBex.Models.Commands.ProjectPackageCommands
 
         public override string BuildCommand()
         {
-            // The project path is quoted, but the later values are not, so none may contain
-            // spaces.
+            // The project path and package directory are quoted; the other values are not, so none
+            // may contain spaces.
             StringBuilder sb = new StringBuilder($"add \"{ProjectPath}\" package");
             
             if (!string.IsNullOrWhiteSpace(PackageName))
@@ -51,7 +51,7 @@ namespace TelleBex.Models.Commands.ProjectPackageCommands
             }
             if (!string.IsNullOrWhiteSpace(PackageDirectory))
             {
-                sb.Append($" --package-directory {PackageDirectory}");
+                sb.Append($" --package-directory \"{PackageDirectory}\"");
             }
             if (!string.IsNullOrWhiteSpace(Framework))
             {

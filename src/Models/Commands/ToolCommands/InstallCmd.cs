@@ -37,8 +37,8 @@ namespace TelleBex.Models.Commands.ToolCommands
 
             if (!string.IsNullOrWhiteSpace(Version))
             {
-                // The remaining values are appended unquoted, so a path with spaces splits into
-                // several arguments.
+                // The version and framework are unquoted; the source and config file paths are
+                // quoted.
                 sb.Append($" --version {Version}");
             }
 
@@ -49,12 +49,12 @@ namespace TelleBex.Models.Commands.ToolCommands
 
             if (!string.IsNullOrWhiteSpace(NugetSource))
             {
-                sb.Append($" --add-source {NugetSource}");
+                sb.Append($" --add-source \"{NugetSource}\"");
             }
 
             if (!string.IsNullOrWhiteSpace(NugetConfigFilePath))
             {
-                sb.Append($" --configfile {NugetConfigFilePath}");
+                sb.Append($" --configfile \"{NugetConfigFilePath}\"");
             }
 
             if (!string.IsNullOrWhiteSpace(Verbosity))

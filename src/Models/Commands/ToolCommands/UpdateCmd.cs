@@ -38,15 +38,15 @@ namespace TelleBex.Models.Commands.ToolCommands
                 sb.Append($" --framework {TargetFramework}");
             }
 
-            // These values are unquoted; spaces would split them.
+            // The source and config file are quoted, as paths may hold spaces.
             if (!string.IsNullOrWhiteSpace(NugetSource))
             {
-                sb.Append($" --add-source {NugetSource}");
+                sb.Append($" --add-source \"{NugetSource}\"");
             }
 
             if (!string.IsNullOrWhiteSpace(NugetConfigFilePath))
             {
-                sb.Append($" --configfile {NugetConfigFilePath}");
+                sb.Append($" --configfile \"{NugetConfigFilePath}\"");
             }
 
             if (!string.IsNullOrWhiteSpace(Verbosity))
