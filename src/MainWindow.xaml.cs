@@ -1,6 +1,7 @@
 namespace TelleBex;
 
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using System.ComponentModel;
@@ -103,6 +104,11 @@ public partial class MainWindow : Window, ICommandDisplayer
 	private void ClearConsole_Click(object sender, RoutedEventArgs e)
 	{
 		this.Console.Clear();
+		// The colorizers hold line numbers of the cleared text.
+		foreach (LineColorizer colorizer in this.Console.TextArea.TextView.LineTransformers.OfType<LineColorizer>().ToList())
+		{
+			this.Console.TextArea.TextView.LineTransformers.Remove(colorizer);
+		}
 	}
 	private void PasswordBox_PasswordChanged(object sender, RoutedEventArgs e)
 	{

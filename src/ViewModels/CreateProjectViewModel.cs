@@ -276,9 +276,10 @@ internal class CreateProjectViewModel : BaseViewModel, IProjectTabItem
 		{
 			this.IsCreating = true;
 			this.IsRunningAction = true;
-			// Falls back to no language when the list is empty or the index is past its end, and
-			// the tool then gets an empty language name.
-			DotnetLanguage lang = this.TemplateLanguages.Count > 0 && this.SelectedLanguageIndex < this.TemplateLanguages.Count ? this.TemplateLanguages[this.SelectedLanguageIndex] : null;
+			// With the index -1 or past the list's end, falls back to the template's default language,
+			// which also gives the project file's extension; with none, the tool gets an empty
+			// language name.
+			DotnetLanguage lang = this.TemplateLanguages.Count > 0 && this.SelectedLanguageIndex >= 0 && this.SelectedLanguageIndex < this.TemplateLanguages.Count ? this.TemplateLanguages[this.SelectedLanguageIndex] : this.TemplateLanguages.FirstOrDefault(x => x.IsDefault);
 			var result = await CommandRunner.RunDotnetCommand(new NewCmd()
 			{
 				StartDirectory = this.DirectoryLocation,

@@ -48,11 +48,15 @@ public class PackagesAndWorkloadsTests
         string projectPath = Path.Combine(folder, "Lib.csproj");
         File.WriteAllText(projectPath, "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFrameworks>net10.0;net10.0-windows</TargetFrameworks><EnableWindowsTargeting>true</EnableWindowsTargeting></PropertyGroup><ItemGroup><PackageReference Include=\"Newtonsoft.Json\" Version=\"13.0.4\" /></ItemGroup></Project>");
         await Dotnet.Run(folder, "restore");
+        using RecordingDisplayer console = new();
         ProjectPackagesViewModel packages = new(new DotnetProject(projectPath));
 
+        // Selecting the tab again while it loads starts no second load.
+        packages.Initialize();
         packages.Initialize();
         await TestEnvironment.WaitUntil(() => packages.HasInitialized && !packages.IsRunningAction);
 
+        Assert.Single(console.Lines, x => x.Type == ConsoleOutputType.CommandToExecute);
         Assert.Equal(new[] { ("Newtonsoft.Json", "13.0.4"), ("Newtonsoft.Json", "13.0.4") }, packages.ProjectPackages.Select(x => (x.Name, x.ResolvedVersion)));
     }
 

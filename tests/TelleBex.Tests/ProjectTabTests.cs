@@ -67,6 +67,20 @@ public class ProjectTabTests : IClassFixture<ConsoleProjectFixture>
         BuildViewModel reopened = new(_fixture.Project);
         reopened.Initialize();
         await TestEnvironment.WaitUntil(() => reopened.ExtraMSBuildOptions == "-p:Greeting=Hi" && Option<DotnetTemplateOptionCheckbox>(reopened.BuildOptions, StandardDotnetOptions.NoRestore).Value);
+
+        // Unsaved edits of the profile left come back when it is chosen again.
+        DotnetProject twoProfiles = new(_fixture.Project.FilePath);
+        twoProfiles.Profiles.Add(new ProjectProfile { Name = "First", Framework = FrameworkOptions.None, Runtime = RuntimeOptions.None, UsesDefaultOutputDirectory = true });
+        twoProfiles.Profiles.Add(new ProjectProfile { Name = "Second", Framework = FrameworkOptions.None, Runtime = RuntimeOptions.None, UsesDefaultOutputDirectory = true });
+        BuildViewModel switching = new(twoProfiles);
+        switching.Initialize();
+        switching.ExtraMSBuildOptions = "-p:Unsaved=1";
+        Option<DotnetTemplateOptionCheckbox>(switching.BuildOptions, StandardDotnetOptions.Force).Value = true;
+        switching.SelectedProfileIndex = 1;
+        Assert.Equal("", switching.ExtraMSBuildOptions);
+        switching.SelectedProfileIndex = 0;
+        Assert.Equal("-p:Unsaved=1", switching.ExtraMSBuildOptions);
+        Assert.True(Option<DotnetTemplateOptionCheckbox>(switching.BuildOptions, StandardDotnetOptions.Force).Value);
     }
 
     [Fact]
@@ -113,11 +127,25 @@ public class ProjectTabTests : IClassFixture<ConsoleProjectFixture>
         RunViewModel run = new(_fixture.Project);
         run.Initialize();
         run.ApplicationArguments = "hello world";
+        SynchronizationContext viewContext = new ViewThreadContext();
+        SynchronizationContext finishedOn = null;
+        run.PropertyChanged += (s, e) =>
+        {
+            if (e.PropertyName == nameof(RunViewModel.IsRunningAction) && !run.IsRunningAction)
+            {
+                finishedOn = SynchronizationContext.Current;
+            }
+        };
 
+        // Started from the view's context, the run ends there too, where the bindings live.
+        SynchronizationContext testContext = SynchronizationContext.Current;
+        SynchronizationContext.SetSynchronizationContext(viewContext);
         run.PerformRun.Execute(null);
+        SynchronizationContext.SetSynchronizationContext(testContext);
         await TestEnvironment.WaitUntil(() => !run.IsRunningAction);
 
         Assert.Equal("hello|world", File.ReadAllText(argsFile));
+        Assert.Same(viewContext, finishedOn);
     }
 
     [Fact]
@@ -135,5 +163,21 @@ public class ProjectTabTests : IClassFixture<ConsoleProjectFixture>
         {
             Assert.Equal(runtime, Utilities.ValueToRuntimeOption(Utilities.RuntimeOptionToValue(runtime)));
         }
+    }
+}
+
+/// <summary>
+/// Stands for the view's thread: runs what is posted to it with itself as the current context.
+/// </summary>
+internal sealed class ViewThreadContext : SynchronizationContext
+{
+    public override void Post(SendOrPostCallback d, object state)
+    {
+        ThreadPool.QueueUserWorkItem(_ =>
+        {
+            SetSynchronizationContext(this);
+            d(state);
+            SetSynchronizationContext(null);
+        });
     }
 }

@@ -53,6 +53,8 @@ public class SolutionTests : IClassFixture<PackedTool>
         await TestEnvironment.WaitUntil(() => addProject.TemplateOptions != null && !addProject.IsRunningAction);
         addProject.SelectedProjectTemplateIndex = addProject.ProjectTemplates.FindIndex(x => x.ShortName == "console");
         await TestEnvironment.WaitUntil(() => !addProject.IsRunningAction);
+        // A language list that lost its selection falls back to the template's default language.
+        addProject.SelectedLanguageIndex = -1;
         addProject.CreateProject.Execute(null);
         await TestEnvironment.WaitUntil(() => !addProject.IsRunningAction);
         Assert.Single(created.Reported);

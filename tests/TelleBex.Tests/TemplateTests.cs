@@ -25,6 +25,8 @@ public class TemplateTests
         await TestEnvironment.WaitUntil(() => !vm.IsRunningAction);
         vm.ItemName = "Invoice";
         vm.DirectoryLocation = folder;
+        // A language list that lost its selection leaves the language to the template.
+        vm.SelectedLanguageIndex = -1;
         vm.AddItem.Execute(null);
         await TestEnvironment.WaitUntil(() => !vm.IsRunningAction);
 

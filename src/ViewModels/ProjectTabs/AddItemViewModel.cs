@@ -390,6 +390,10 @@ namespace TelleBex.ViewModels.ProjectTabs
             {
                 await SharedAPIUtilities.ShowErrorMessage("Error!", "Directory location for project item doesn't exist", "OK");
             }
+            else if (SelectedProjectTemplateIndex < 0 || SelectedProjectTemplateIndex >= (ProjectTemplateItems?.Count ?? 0))
+            {
+                await SharedAPIUtilities.ShowErrorMessage("Error!", "No item template is selected", "OK");
+            }
             else
             {
                 IsCreating = true;
@@ -397,7 +401,7 @@ namespace TelleBex.ViewModels.ProjectTabs
 
                 // The language is picked by index, not by SelectedLanguage. An out-of-range index
                 // falls back to an empty name, which leaves the choice to the template default.
-                var language = TemplateLanguages.Count > 0 && SelectedLanguageIndex < TemplateLanguages.Count ? TemplateLanguages[SelectedLanguageIndex] : null;
+                var language = TemplateLanguages.Count > 0 && SelectedLanguageIndex >= 0 && SelectedLanguageIndex < TemplateLanguages.Count ? TemplateLanguages[SelectedLanguageIndex] : null;
 
                 var command = new NewCmd()
                 {

@@ -81,6 +81,13 @@ namespace TelleBex.ViewModels.ProjectTabs
                 if (previousIndex != value)
                 // keep the settings for each profile, so that the user can still backtrack w/o losing anything.
                 {
+                    // The profile left keeps its shown values, saved or not, for when it is chosen
+                    // again.
+                    if (previousIndex >= 0 && previousIndex < Project.Profiles.Count)
+                    {
+                        _settingsCache[Project.Profiles[previousIndex].UUID] = new SavedBuildSettings { BuildOptions = BuildOptions, MSBuildOptions = ExtraMSBuildOptions, UseDotnetMSBuild = UseDotnetMSBuild, UUID = _currentSavedSettings?.UUID ?? Guid.NewGuid() };
+                    }
+
                     // Runs async void, so the fields may be filled only after the setter has
                     // returned.
                     LoadSavedBuildSettings(CurrentProfile);
@@ -181,10 +188,8 @@ namespace TelleBex.ViewModels.ProjectTabs
                     FilePath = Project.FilePath,
 
                     UseDotnetMSBuild = UseDotnetMSBuild
-                }).ConfigureAwait(false);
+                });
 
-            // Set after an await with ConfigureAwait(false), so this change notification can come
-            // from a worker thread.
             IsRunningAction = false;
         }
 
@@ -243,7 +248,7 @@ namespace TelleBex.ViewModels.ProjectTabs
                             FilePath = Project.FilePath,
 
                             UseDotnetMSBuild = useDotnetMSBuild
-                        }).ConfigureAwait(false);
+                        });
                 }
 
                 IsRunningAction = false;

@@ -82,6 +82,13 @@ namespace TelleBex.ViewModels.ProjectTabs
                 if (previousIndex != value)
                 // keep the settings for each profile, so that the user can still backtrack w/o losing anything.
                 {
+                    // The profile left keeps its shown values, saved or not, for when it is chosen
+                    // again.
+                    if (previousIndex >= 0 && previousIndex < Project.Profiles.Count)
+                    {
+                        _settingsCache[Project.Profiles[previousIndex].UUID] = new SavedCleanSettings { CleanOptions = CleanOptions, UUID = _currentSavedSettings?.UUID ?? Guid.NewGuid() };
+                    }
+
                     // Runs async void, so the fields may be filled only after the setter has
                     // returned.
                     LoadSavedCleanSettings(CurrentProfile);
@@ -155,10 +162,8 @@ namespace TelleBex.ViewModels.ProjectTabs
                     Profile = (SelectedProfileIndex >= 0) ? Project.Profiles[SelectedProfileIndex] : null,
                     Options = CleanOptions,
                     FilePath = Project.FilePath,
-                }).ConfigureAwait(false);
+                });
 
-            // Set after an await with ConfigureAwait(false), so this change notification can come
-            // from a worker thread.
             IsRunningAction = false;
         }
 
@@ -208,7 +213,7 @@ namespace TelleBex.ViewModels.ProjectTabs
                             Profile = profile,
                             Options = options,
                             FilePath = Project.FilePath,
-                        }).ConfigureAwait(false);
+                        });
                 }
 
                 IsRunningAction = false;

@@ -542,7 +542,7 @@ namespace TelleBex.ViewModels.ProjectTabs
             string error;
             try
             {
-                error = await PackApp().ConfigureAwait(false);
+                error = await PackApp();
             }
             catch (Exception ex)
             {
@@ -561,8 +561,6 @@ namespace TelleBex.ViewModels.ProjectTabs
                 CommandRunner.CommandDisplayer?.ShowCommandOutput($"macOS packing finished: {Path.Combine(OutputFolder, OutputName + ".app")}", ConsoleOutputType.Message);
             }
 
-            // Set after an await with ConfigureAwait(false), so this change notification can come
-            // from a worker thread.
             IsRunningAction = false;
         }
 

@@ -143,11 +143,11 @@ namespace TelleBex.ViewModels.ProjectTabs
         {
             if (!HasInitialized)
             {
-               // HasInitialized is set only after the load finishes. Selecting the tab again while
-               // loading starts a second load.
-               await ReloadPackageInfo();
-
+                // Set before the load, so selecting the tab again while loading starts no second
+                // load.
                 HasInitialized = true;
+
+                await ReloadPackageInfo();
             }
         }
 

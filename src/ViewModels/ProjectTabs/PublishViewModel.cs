@@ -82,6 +82,13 @@ namespace TelleBex.ViewModels.ProjectTabs
                 if (previousIndex != value)
                 // keep the settings for each profile, so that the user can still backtrack w/o losing anything.
                 {
+                    // The profile left keeps its shown values, saved or not, for when it is chosen
+                    // again.
+                    if (previousIndex >= 0 && previousIndex < Project.Profiles.Count)
+                    {
+                        _settingsCache[Project.Profiles[previousIndex].UUID] = new SavedPublishSettings { PublishOptions = PublishOptions, MSBuildOptions = ExtraMSBuildOptions, UUID = _currentSavedSettings?.UUID ?? Guid.NewGuid() };
+                    }
+
                     // Runs async void, so the fields may be filled only after the setter has
                     // returned.
                     LoadSavedPublishSettings(CurrentProfile);
@@ -167,10 +174,8 @@ namespace TelleBex.ViewModels.ProjectTabs
                     Options = PublishOptions,
                     MSBuildParams = ExtraMSBuildOptions,
                     FilePath = Project.FilePath,
-                }).ConfigureAwait(false);
+                });
 
-            // Set after an await with ConfigureAwait(false), so this change notification can come
-            // from a worker thread.
             IsRunningAction = false;
         }
 
@@ -224,7 +229,7 @@ namespace TelleBex.ViewModels.ProjectTabs
                             Options = options,
                             MSBuildParams = msBuildParams,
                             FilePath = Project.FilePath,
-                        }).ConfigureAwait(false);
+                        });
                 }
 
                 IsRunningAction = false;

@@ -188,7 +188,7 @@ namespace TelleBex.ViewModels.ProjectTabs
                 Options = RunOptions,
                 AdditionalApplicationArguments = ApplicationArguments,
                 FilePath = Project.FilePath
-            }).ConfigureAwait(false);
+            });
             IsRunningAction = false;
         }
 
