@@ -40,14 +40,14 @@ internal class CrashReporterViewModel : ChangeNotifier
 	public bool IsSendingCrashes
 	{
 		get { return _isSendingCrashes; }
-		set { _isSendingCrashes = value; NotifyPropertyChanged(nameof(IsSendingCrashes)); NotifyPropertyChanged(nameof(AreButtonsEnabled)); }
+		set { _isSendingCrashes = value; NotifyPropertyChanged(nameof(IsSendingCrashes)); NotifyPropertyChanged(nameof(AreButtonsEnabled)); NotifyPropertyChanged(nameof(AreSubmitButtonsEnabled)); NotifyPropertyChanged(nameof(IsCloseButtonEnabled)); }
 	}
 
 	private bool _didFinishSendingCrashes;
 	public bool DidFinishSendingCrashes
 	{
 		get { return _didFinishSendingCrashes; }
-		set { _didFinishSendingCrashes = value; NotifyPropertyChanged(nameof(DidFinishSendingCrashes)); NotifyPropertyChanged(nameof(AreButtonsEnabled)); NotifyPropertyChanged(nameof(IsNotFinishedSendingCrashes)); }
+		set { _didFinishSendingCrashes = value; NotifyPropertyChanged(nameof(DidFinishSendingCrashes)); NotifyPropertyChanged(nameof(AreButtonsEnabled)); NotifyPropertyChanged(nameof(AreSubmitButtonsEnabled)); NotifyPropertyChanged(nameof(IsCloseButtonEnabled)); NotifyPropertyChanged(nameof(IsNotFinishedSendingCrashes)); }
 	}
 	public bool IsNotFinishedSendingCrashes => !DidFinishSendingCrashes;
 

@@ -192,7 +192,8 @@ namespace TelleBex.ViewModels
 
         /// <summary>
         /// Removes the tool from the list only after the CLI reports success, and clears the
-        /// matching catalogue entry's IsInstalled so the browse tab shows it as installable again.
+        /// matching catalogue entry's IsInstalled once no copy is left, so the browse tab shows it
+        /// as installable again.
         /// </summary>
         private async void UninstallDotnetTool(Models.DotnetTool tool)
         {
@@ -216,9 +217,10 @@ namespace TelleBex.ViewModels
                     // Removing an item needs no re-sort because the remaining order is unchanged.
                     _ = AvailableTools.Remove(tool);
 
+                    // A copy in another location keeps the catalogue entry installed.
                     Models.ToolDownloadInfo info = _browsableTools.Where(x => x.PackageID == tool.PackageID).FirstOrDefault();
                     if (info != null)
-                        info.IsInstalled = false;
+                        info.IsInstalled = AvailableTools.Any(x => x.PackageID == tool.PackageID);
                 }
 
                 this.IsRunningAction = false;
@@ -332,7 +334,7 @@ namespace TelleBex.ViewModels
                     {
                         Models.ToolDownloadInfo info = _browsableTools.Where(x => x.PackageID == tool.PackageID).FirstOrDefault();
                         if (info != null)
-                            info.IsInstalled = false;
+                            info.IsInstalled = currentTools.Any(x => x.PackageID == tool.PackageID && x.InstallDirectory != folder);
                     }
                 }
 
@@ -524,8 +526,8 @@ namespace TelleBex.ViewModels
                 if (await Helpers.SharedAPIUtilities.CheckWithUser("Warning!", msg, "OK", "Cancel") == true)
                 {
                     // Matches by PackageID alone, so when the same package is installed in several
-                    // places only the first match in sorted order is uninstalled, yet the
-                    // catalogue entry is marked not installed.
+                    // places only the first match in sorted order is uninstalled, and the
+                    // catalogue entry stays installed until the last copy is.
                     Models.DotnetTool tool = _availableTools.Where(x => x.PackageID == info.PackageID).FirstOrDefault();
                     if (tool != null)
                     {
@@ -542,7 +544,7 @@ namespace TelleBex.ViewModels
                         if (response.DidSucceed)
                         {
                             _ = AvailableTools.Remove(tool);
-                            info.IsInstalled = false;
+                            info.IsInstalled = AvailableTools.Any(x => x.PackageID == info.PackageID);
                         }
                         this.IsRunningAction = false;
                     }

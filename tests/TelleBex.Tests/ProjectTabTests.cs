@@ -81,6 +81,14 @@ public class ProjectTabTests : IClassFixture<ConsoleProjectFixture>
         switching.SelectedProfileIndex = 0;
         Assert.Equal("-p:Unsaved=1", switching.ExtraMSBuildOptions);
         Assert.True(Option<DotnetTemplateOptionCheckbox>(switching.BuildOptions, StandardDotnetOptions.Force).Value);
+
+        // A selection left past the end of the list, once its profile is removed, builds with none.
+        switching.SelectedProfileIndex = 1;
+        twoProfiles.Profiles.RemoveAt(1);
+        int commandsBefore = console.Lines.Count(x => x.Type == ConsoleOutputType.CommandToExecute);
+        switching.PerformBuild.Execute(null);
+        await TestEnvironment.WaitUntil(() => !switching.IsRunningAction);
+        Assert.Equal(commandsBefore + 1, console.Lines.Count(x => x.Type == ConsoleOutputType.CommandToExecute));
     }
 
     [Fact]

@@ -64,9 +64,14 @@ public class VendorServerTests : IClassFixture<VendorApiServer>
         Properties.Settings.Default.LastCrashCheckDate = checkedBefore;
         CrashUtilities.WriteCrash(new InvalidOperationException("Something broke", new Exception("Inner cause")));
         CrashReporterViewModel viewModel = new() { UserInfo = "I was building a project" };
+        List<(bool Submit, bool Close)> buttonStates = new();
+        viewModel.PropertyChanged += (_, e) => { if (e.PropertyName == nameof(viewModel.IsCloseButtonEnabled)) buttonStates.Add((viewModel.AreSubmitButtonsEnabled, viewModel.IsCloseButtonEnabled)); };
 
         viewModel.SubmitCrashes.Execute(null);
         await TestEnvironment.WaitUntil(() => viewModel.DidFinishSendingCrashes);
+
+        Assert.Contains((false, false), buttonStates);
+        Assert.Equal((false, true), buttonStates.Last());
 
         Assert.False(viewModel.HasErrorMessage, viewModel.ErrorMessage);
         string received = File.ReadAllText(Assert.Single(Directory.GetFiles(_server.ReceivedFolder, "crash-report-*")));

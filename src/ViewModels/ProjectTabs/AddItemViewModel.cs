@@ -364,7 +364,12 @@ namespace TelleBex.ViewModels.ProjectTabs
             var selectedTemplate = ProjectTemplateItems[SelectedProjectTemplateIndex];
             await selectedTemplate.InitializeOptions();
 
-            TemplateOptions = ProjectTemplateItems[SelectedProjectTemplateIndex].Options;
+            // A template chosen while these options loaded has its own load, which sets the
+            // options and flags.
+            if (SelectedProjectTemplateIndex != -1 && ProjectTemplateItems[SelectedProjectTemplateIndex] != selectedTemplate)
+                return;
+
+            TemplateOptions = selectedTemplate.Options;
 
             IsLoadingOptions = false;
             IsRunningAction = false;

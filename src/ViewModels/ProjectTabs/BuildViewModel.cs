@@ -172,8 +172,8 @@ namespace TelleBex.ViewModels.ProjectTabs
         }
 
         /// <summary>
-        /// Profile[SelectedProfileIndex] is only guarded against -1; it uses the on-screen values,
-        /// saved or not.
+        /// Runs with the selected profile, or none when the index is -1 or past the end of the
+        /// list; it uses the on-screen values, saved or not.
         /// </summary>
         private async void ExecuteBuildAction()
         {
@@ -182,7 +182,7 @@ namespace TelleBex.ViewModels.ProjectTabs
             await CommandRunner.RunDotnetCommand(
                 new BuildCmd()
                 {
-                    Profile = (SelectedProfileIndex >= 0) ? Project.Profiles[SelectedProfileIndex] : null,
+                    Profile = CurrentProfile,
                     Options = BuildOptions,
                     MSBuildParams = ExtraMSBuildOptions,
                     FilePath = Project.FilePath,
@@ -328,6 +328,14 @@ namespace TelleBex.ViewModels.ProjectTabs
                             // A file holding JSON null makes settings null and the next line
                             // throws.
                             SavedBuildSettings settings = await JsonSerializer.DeserializeAsync<SavedBuildSettings>(fs, Utilities.GetDotnetOptionSerializerOptions());
+
+                            // A profile chosen while the file was read keeps the form; these
+                            // values wait in the cache.
+                            if (profile.UUID != CurrentProfile?.UUID)
+                            {
+                                _settingsCache[profile.UUID] = settings;
+                                return;
+                            }
 
                             _currentSavedSettings = settings;
                             ExtraMSBuildOptions = _currentSavedSettings.MSBuildOptions;

@@ -83,7 +83,9 @@ namespace TelleBex.ViewModels.ProjectTabs
                 {
                     await subproject.LoadProfiles();
 
-                    SubprojectsWithProfiles.Add(new ProjectWithSelectedProfile(subproject));
+                    // A second call may have listed it while its profiles loaded.
+                    if (!SubprojectsWithProfiles.Any(x => x.Project.UUID == subproject.UUID))
+                        SubprojectsWithProfiles.Add(new ProjectWithSelectedProfile(subproject));
                 }
             }
             else
@@ -99,7 +101,8 @@ namespace TelleBex.ViewModels.ProjectTabs
 
                         projectInfo = new ProjectWithSelectedProfile(subproject);
 
-                        SubprojectsWithProfiles.Add(projectInfo);
+                        if (!SubprojectsWithProfiles.Any(x => x.Project.UUID == subproject.UUID))
+                            SubprojectsWithProfiles.Add(projectInfo);
                     }
 
                     // Gives rows that had no profiles when created the first profile once one

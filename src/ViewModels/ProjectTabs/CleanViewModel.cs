@@ -149,8 +149,8 @@ namespace TelleBex.ViewModels.ProjectTabs
         }
 
         /// <summary>
-        /// Profile[SelectedProfileIndex] is only guarded against -1; it uses the on-screen values,
-        /// saved or not.
+        /// Runs with the selected profile, or none when the index is -1 or past the end of the
+        /// list; it uses the on-screen values, saved or not.
         /// </summary>
         private async void ExecuteCleanAction()
         {
@@ -159,7 +159,7 @@ namespace TelleBex.ViewModels.ProjectTabs
             await CommandRunner.RunDotnetCommand(
                 new CleanCmd()
                 {
-                    Profile = (SelectedProfileIndex >= 0) ? Project.Profiles[SelectedProfileIndex] : null,
+                    Profile = CurrentProfile,
                     Options = CleanOptions,
                     FilePath = Project.FilePath,
                 });
@@ -286,6 +286,14 @@ namespace TelleBex.ViewModels.ProjectTabs
                         using (FileStream fs = File.OpenRead(fileToCheck))
                         {
                             SavedCleanSettings settings = await JsonSerializer.DeserializeAsync<SavedCleanSettings>(fs, Utilities.GetDotnetOptionSerializerOptions());
+
+                            // A profile chosen while the file was read keeps the form; these
+                            // values wait in the cache.
+                            if (profile.UUID != CurrentProfile?.UUID)
+                            {
+                                _settingsCache[profile.UUID] = settings;
+                                return;
+                            }
 
                             _currentSavedSettings = settings;
 

@@ -1010,7 +1010,17 @@ namespace TelleBex.ViewModels.ProjectTabs
                     {
                         using (FileStream fs = File.OpenRead(fileToCheck))
                         {
-                            _currentSavedSettings = await JsonSerializer.DeserializeAsync<SavedMacOSPackingSettings>(fs, Utilities.GetDotnetOptionSerializerOptions());
+                            var settings = await JsonSerializer.DeserializeAsync<SavedMacOSPackingSettings>(fs, Utilities.GetDotnetOptionSerializerOptions());
+
+                            // A profile chosen while the file was read keeps the form; these
+                            // values wait in the cache.
+                            if (profile.UUID != CurrentProfile?.UUID)
+                            {
+                                _settingsCache[profile.UUID] = settings;
+                                return;
+                            }
+
+                            _currentSavedSettings = settings;
 
                             _settingsCache[profile.UUID] = _currentSavedSettings;
 

@@ -317,9 +317,8 @@ namespace TelleBex.ViewModels.ProjectTabs
                 if (output.DidSucceed)
                 {
                     source.Name = viewModel.Name;
+                    // The update leaves the source's enabled state as it was.
                     source.Source = viewModel.Source;
-                    // A successful update re-enables the source in the list.
-                    source.IsEnabled = true;
                 }
                 else
                 {
@@ -329,7 +328,6 @@ namespace TelleBex.ViewModels.ProjectTabs
                     {
                         source.Name = viewModel.Name;
                         source.Source = viewModel.Source;
-                        source.IsEnabled = true;
                     }
                 }
             }

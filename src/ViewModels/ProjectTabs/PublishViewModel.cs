@@ -160,8 +160,8 @@ namespace TelleBex.ViewModels.ProjectTabs
         }
 
         /// <summary>
-        /// Profile[SelectedProfileIndex] is only guarded against -1; it uses the on-screen values,
-        /// saved or not.
+        /// Runs with the selected profile, or none when the index is -1 or past the end of the
+        /// list; it uses the on-screen values, saved or not.
         /// </summary>
         private async void ExecutePublishAction()
         {
@@ -170,7 +170,7 @@ namespace TelleBex.ViewModels.ProjectTabs
             await CommandRunner.RunDotnetCommand(
                 new PublishCmd()
                 {
-                    Profile = (SelectedProfileIndex >= 0) ? Project.Profiles[SelectedProfileIndex] : null,
+                    Profile = CurrentProfile,
                     Options = PublishOptions,
                     MSBuildParams = ExtraMSBuildOptions,
                     FilePath = Project.FilePath,
@@ -307,6 +307,14 @@ namespace TelleBex.ViewModels.ProjectTabs
                             // A file holding JSON null makes settings null and the next line
                             // throws.
                             SavedPublishSettings settings = await JsonSerializer.DeserializeAsync<SavedPublishSettings>(fs, Utilities.GetDotnetOptionSerializerOptions());
+
+                            // A profile chosen while the file was read keeps the form; these
+                            // values wait in the cache.
+                            if (profile.UUID != CurrentProfile?.UUID)
+                            {
+                                _settingsCache[profile.UUID] = settings;
+                                return;
+                            }
 
                             _currentSavedSettings = settings;
                             ExtraMSBuildOptions = _currentSavedSettings.MSBuildOptions;

@@ -246,6 +246,14 @@ namespace TelleBex.ViewModels.ProjectTabs
                         using (var fs = File.OpenRead(fileLocation))
                         {
                             var savedConfigs = await JsonSerializer.DeserializeAsync<SavedRunSettings>(fs, Utilities.GetDotnetOptionSerializerOptions());
+
+                            // A profile chosen while the file was read keeps the form; these
+                            // values wait in the cache.
+                            if (profile.UUID != CurrentProfile?.UUID)
+                            {
+                                _settingsCache[profile.UUID] = savedConfigs;
+                                return;
+                            }
                             _currentSavedSettings = savedConfigs;
                             ApplicationArguments = _currentSavedSettings.ApplicationArguments;
                             _settingsCache[profile.UUID] = _currentSavedSettings;
