@@ -10,7 +10,7 @@ namespace TelleBex.Enums
         LinuxX64 = 3,
         OsxX64 = 4,
         WinArm64 = 5,
-        LinuxBookwormSlimArm64 = 6,
+        LinuxArm64 = 6,
         LinuxMuslX64 = 7,
         OsxArm64 = 8,
         Other = 1291,

@@ -143,7 +143,7 @@ internal class ProjectProfile : ChangeNotifier, IUuidHolder
                 case RuntimeOptions.WinX86:
                 case RuntimeOptions.WinArm64:
                 case RuntimeOptions.LinuxX64:
-                case RuntimeOptions.LinuxBookwormSlimArm64:
+                case RuntimeOptions.LinuxArm64:
                 case RuntimeOptions.LinuxMuslX64:
                 case RuntimeOptions.OsxX64:
                 case RuntimeOptions.OsxArm64:
