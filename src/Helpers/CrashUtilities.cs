@@ -26,13 +26,13 @@ namespace TelleBex.Helpers
             string appVersion = Utilities.GetAppVersion();
             string innerExceptions = exception.Message + "\n" + exception.StackTrace;
 
-            Exception nextHopOftheEndlessChain = exception.InnerException;
+            Exception inner = exception.InnerException;
             // Appends every inner exception in turn, each after a dashed separator, until the
             // chain ends.
-            while (nextHopOftheEndlessChain != null)
+            while (inner != null)
             {
-                innerExceptions += string.Format("\n-----------------\n{0}\n{1}", nextHopOftheEndlessChain.Message, nextHopOftheEndlessChain.StackTrace);
-                nextHopOftheEndlessChain = nextHopOftheEndlessChain.InnerException;
+                innerExceptions += string.Format("\n-----------------\n{0}\n{1}", inner.Message, inner.StackTrace);
+                inner = inner.InnerException;
             }
 
             string text = string.Format("TelleBex v{0}\nOperating System:{2}\nCrash Report\n---------------\n{1}", appVersion, innerExceptions, Utilities.GetOperatingSystem());

@@ -48,17 +48,17 @@ namespace TelleBex.Helpers
 
             string searchAuthenticatedAPIIndex = "";
 
-            foreach (var entries in searchResource.Entries)
+            foreach (var entry in searchResource.Entries)
             {
                 // Picks the first search endpoint at version 3.5 or later. For example
                 // "SearchQueryService/3.5.0" qualifies and "SearchQueryService/3.0.0-rc" does not.
                 // Entries without a slash and version never match.
-                if (entries.Type.Contains("SearchQueryService/"))
+                if (entry.Type.Contains("SearchQueryService/"))
                 {
-                    var apiVersion = new NuGetVersion(entries.Type.Split('/').Last());
+                    var apiVersion = new NuGetVersion(entry.Type.Split('/').Last());
                     if (apiVersion.Major >= 4 || (apiVersion.Major >= 3 && apiVersion.Minor >= 5))
                     {
-                        searchAuthenticatedAPIIndex = entries.Uri.ToString();
+                        searchAuthenticatedAPIIndex = entry.Uri.ToString();
                         break; // We don't need to query the other entries as we just need one of them.
                     }
                 }
@@ -79,7 +79,7 @@ namespace TelleBex.Helpers
 
                 var newtonsoftConvertersSerializer = Newtonsoft.Json.JsonSerializer.Create(JsonExtensions.ObjectSerializationSettings);
 
-                newtonsoftConvertersSerializer.Converters.Add(new V3SearchResultsConverter((uint)100));
+                newtonsoftConvertersSerializer.Converters.Add(new V3SearchResultsConverter(100));
 
                 using (var stream = Utilities.GenerateStreamFromString(jString))
                 using (var streamReader = new System.IO.StreamReader(stream))
