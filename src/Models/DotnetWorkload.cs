@@ -70,11 +70,11 @@ namespace TelleBex.Models
             // Embedded quotes get a backslash so the query stays one quoted argument. A null query
             // is interpolated as nothing, which sends "".
             string escapedQuery = searchQuery?.Replace("\"", "\\\"");
-            CommandResult templateInfoCmd = await CommandRunner.RunDotnetCommand(new CustomCmd{ Arguments = $@"workload search ""{escapedQuery}""" });
+            CommandResult commandResult = await CommandRunner.RunDotnetCommand(new CustomCmd{ Arguments = $@"workload search ""{escapedQuery}""" });
 
-            if (templateInfoCmd.Code == 0)
+            if (commandResult.Code == 0)
             {
-                string[] resultLines = templateInfoCmd.Output.Split(Environment.NewLine);
+                string[] resultLines = commandResult.Output.Split(Environment.NewLine);
                 // Start is used to avoid triggering on the dotnet output explaining commands that say something similar
                 bool foundHeader = false;
                 bool started = false;
@@ -133,11 +133,11 @@ namespace TelleBex.Models
         public static async Task<List<DotnetWorkload>> GetInstalledWorkloads()
         {
             List<DotnetWorkload> workloads = new List<DotnetWorkload>();
-            CommandResult templateInfoCmd = await CommandRunner.RunDotnetCommand(new CustomCmd { Arguments = "workload list" });
+            CommandResult commandResult = await CommandRunner.RunDotnetCommand(new CustomCmd { Arguments = "workload list" });
 
-            if (templateInfoCmd.Code == 0)
+            if (commandResult.Code == 0)
             {
-                string[] resultLines = templateInfoCmd.Output.Split(Environment.NewLine);
+                string[] resultLines = commandResult.Output.Split(Environment.NewLine);
                 // Start is used to avoid triggering on the dotnet output explaining commands that say something similar
                 bool foundHeader = false;
                 bool started = false;
