@@ -94,7 +94,7 @@ namespace TelleBex.Models
                 // arrive as a single line and yield no templates.
                 string[] lines = commandResult.Output.Split(Environment.NewLine);
                 bool shouldStartReadingItems = false;
-                bool didReadRequiredFlag = false;
+                bool didReadHeader = false;
                 for (int i = 0; i < lines.Length; i++)
                 {
                     string line = lines[i];
@@ -102,11 +102,11 @@ namespace TelleBex.Models
                     {
                         if (line.StartsWith("Template"))
                         {
-                            didReadRequiredFlag = true;
+                            didReadHeader = true;
                         }
                         // The dashed rule only starts the rows after a line beginning "Template"
                         // ("Template Name" on SDK 10) has been seen, so earlier rules are ignored.
-                        if (line.StartsWith("---------") && didReadRequiredFlag)
+                        if (line.StartsWith("---------") && didReadHeader)
                         {
                             shouldStartReadingItems = true;
                         }
@@ -125,12 +125,12 @@ namespace TelleBex.Models
                         {
                             List<DotnetLanguage> languages = new List<DotnetLanguage>();
                             string[] languageSections = sections[2].Trim().Split(',');
-                            foreach (var template in languageSections)
+                            foreach (var languageSection in languageSections)
                             {
                                 // The bracketed language is the default one, e.g. "[C#]" gives
                                 // Name "C#" with IsDefault true.
-                                bool isDefault = template.Contains("[");
-                                string name = template.Trim().Replace("[", "").Replace("]", "");
+                                bool isDefault = languageSection.Contains("[");
+                                string name = languageSection.Trim().Replace("[", "").Replace("]", "");
                                 DotnetLanguage language = new DotnetLanguage
                                 {
                                     Name = name,
@@ -177,10 +177,10 @@ namespace TelleBex.Models
         /// </summary>
         private static DropdownItem ParseDropdownItemLine(string line)
         {
-            List<string> lines = Utilities.SplitStringAndRemoveEmptyElements(line, "  ");
-            if (lines.Count == 2)
+            List<string> parts = Utilities.SplitStringAndRemoveEmptyElements(line, "  ");
+            if (parts.Count == 2)
             {
-                return new DropdownItem(lines[0], lines[1]);
+                return new DropdownItem(parts[0], parts[1]);
             }
             return new DropdownItem(line, line);
         }
@@ -276,19 +276,19 @@ namespace TelleBex.Models
                                     // "true/false" contains "false" in any case.
                                     if (currentOption is DotnetTemplateOptionText)
                                     {
-                                        string output = line.Split("Default:")[1].Trim();
-                                        (currentOption as DotnetTemplateOptionText).DefaultValue = output;
-                                        (currentOption as DotnetTemplateOptionText).Watermark = output;
+                                        string defaultValue = line.Split("Default:")[1].Trim();
+                                        (currentOption as DotnetTemplateOptionText).DefaultValue = defaultValue;
+                                        (currentOption as DotnetTemplateOptionText).Watermark = defaultValue;
                                     }
                                     else if (currentOption is DotnetTemplateOptionCheckbox)
                                     {
                                         // default:  true/false
-                                        string[] checkboxLines = line.Replace("Default:", "").Trim().Split("/");
-                                        if (checkboxLines.Length >= 1)
+                                        string[] defaultParts = line.Replace("Default:", "").Trim().Split("/");
+                                        if (defaultParts.Length >= 1)
                                         {
-                                            bool didSetCheckboxValue = !checkboxLines[0].Contains("false", StringComparison.OrdinalIgnoreCase);
-                                            (currentOption as DotnetTemplateOptionCheckbox).DefaultValue = didSetCheckboxValue;
-                                            (currentOption as DotnetTemplateOptionCheckbox).Value = didSetCheckboxValue;
+                                            bool isCheckedByDefault = !defaultParts[0].Contains("false", StringComparison.OrdinalIgnoreCase);
+                                            (currentOption as DotnetTemplateOptionCheckbox).DefaultValue = isCheckedByDefault;
+                                            (currentOption as DotnetTemplateOptionCheckbox).Value = isCheckedByDefault;
                                         }
                                     }
                                     else if (currentOption is DotnetTemplateOptionDropdown)

@@ -149,7 +149,7 @@ namespace TelleBex.Models
             {
                 string[] lines = commandResult.Output.Split(System.Environment.NewLine);
                 bool shouldStartReadingItems = false;
-                bool didReadRequiredFlag = false;
+                bool didReadHeader = false;
                 for (int i = 0; i < lines.Length; i++)
                 {
                     string line = lines[i];
@@ -157,11 +157,11 @@ namespace TelleBex.Models
                     {
                         if (line.StartsWith("Package"))
                         {
-                            didReadRequiredFlag = true;
+                            didReadHeader = true;
                         }
                         // Rows start only after the dashed rule that follows the "Package" header
                         // line.
-                        if (line.StartsWith("-------") && didReadRequiredFlag)
+                        if (line.StartsWith("-------") && didReadHeader)
                         {
                             shouldStartReadingItems = true;
                         }
