@@ -153,9 +153,9 @@ internal abstract class DotnetTemplateOption : ChangeNotifier
                 string nameToTransform = (this.Flags.Count == 1 ? this.Flags[0] : this.Flags[1]).Replace("--", string.Empty).Replace("-", " ");
 
                 // A fixed en-US culture keeps title casing the same on every machine locale.
-                TextInfo cultureInfo = new CultureInfo("en-US", false).TextInfo;
+                TextInfo textInfo = new CultureInfo("en-US", false).TextInfo;
 
-                _cachedName = cultureInfo.ToTitleCase(nameToTransform);
+                _cachedName = textInfo.ToTitleCase(nameToTransform);
             }
 
             return _cachedName;
