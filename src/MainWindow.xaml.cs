@@ -20,7 +20,6 @@ public partial class MainWindow : Window, ICommandDisplayer
 	{
 		InitializeComponent();
 		this.ConsoleOutputRow.Height = new System.Windows.GridLength(100);
-		ChangeNotifier viewModel = this.DataContext as ChangeNotifier;
 		CommandRunner.CommandDisplayer = this;
 		this.Loaded += MainWindow_Loaded;
 	}
