@@ -17,8 +17,7 @@ public partial class AboutDialog : ContentDialog
         InitializeComponent();
 		// The path is relative, so it resolves against the process's current working directory; if
 		// the file is missing, this throws and the dialog is not created.
-		string licenseText = File.ReadAllText("Licenses.txt");
-		LicensesText.Text = licenseText;
+		LicensesText.Text = File.ReadAllText("Licenses.txt");
 
         // The top margin equals the main window's title bar height, so the dialog sits below the
         // title bar.
