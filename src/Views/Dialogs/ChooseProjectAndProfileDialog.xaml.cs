@@ -41,8 +41,8 @@ namespace TelleBex.Views.Dialogs
             // Make sure we don't block the title bar either
             Margin = new System.Windows.Thickness(0, TitleBar.GetHeight(System.Windows.Application.Current.MainWindow), 0, 0);
             
-            PrimaryButtonClick += CreateEditProfileDialog_PrimaryButtonClick;
-            Closing += CreateEditProfileDialog_Closing;
+            PrimaryButtonClick += ChooseProjectAndProfileDialog_PrimaryButtonClick;
+            Closing += ChooseProjectAndProfileDialog_Closing;
 
             ProfileSelectionError.Visibility = System.Windows.Visibility.Collapsed;
             ProjectSelectionError.Visibility = System.Windows.Visibility.Collapsed;
@@ -52,16 +52,16 @@ namespace TelleBex.Views.Dialogs
         /// Detaches the handlers attached in CommonInit. CommonInit runs only from the
         /// constructors, so they are not attached again.
         /// </summary>
-        private void CreateEditProfileDialog_Closing(ContentDialog sender, ContentDialogClosingEventArgs args)
+        private void ChooseProjectAndProfileDialog_Closing(ContentDialog sender, ContentDialogClosingEventArgs args)
         {
-            PrimaryButtonClick -= CreateEditProfileDialog_PrimaryButtonClick;
-            Closing -= CreateEditProfileDialog_Closing;
+            PrimaryButtonClick -= ChooseProjectAndProfileDialog_PrimaryButtonClick;
+            Closing -= ChooseProjectAndProfileDialog_Closing;
         }
 
         // We are just using events here so in the XAML we can be more readable,
         // would prefer using a command binding, but at this point, dialogs in the GUI
         // seem to be the way to handle it.
-        private void CreateEditProfileDialog_PrimaryButtonClick(ContentDialog sender, ContentDialogButtonClickEventArgs args)
+        private void ChooseProjectAndProfileDialog_PrimaryButtonClick(ContentDialog sender, ContentDialogButtonClickEventArgs args)
         {
             if (_dataContext.SelectedProject == null)
             {

@@ -32,27 +32,27 @@ public partial class ChooseProjectAndSetNameDialog : ContentDialog
         Margin = new Thickness(0, TitleBar.GetHeight(App.Current.MainWindow), 0, 0);
         // Both constructors subscribe through CommonInit, so validation runs on every primary
         // click.
-        PrimaryButtonClick += CreateEditProfileDialog_PrimaryButtonClick;
-        Closing += CreateEditProfileDialog_Closing;
+        PrimaryButtonClick += ChooseProjectAndSetNameDialog_PrimaryButtonClick;
+        Closing += ChooseProjectAndSetNameDialog_Closing;
 
         // Error labels are hidden rather than collapsed, so showing one does not shift the layout.
         ProfileNameError.Visibility = Visibility.Hidden;
         ProjectSelectionError.Visibility = Visibility.Hidden;
     }
 
-    private void CreateEditProfileDialog_Closing(ContentDialog sender, ContentDialogClosingEventArgs args)
+    private void ChooseProjectAndSetNameDialog_Closing(ContentDialog sender, ContentDialogClosingEventArgs args)
     {
         // Handlers are removed when the dialog closes, so the dialog stops receiving its own
         // events.
-        PrimaryButtonClick -= CreateEditProfileDialog_PrimaryButtonClick;
-        Closing -= CreateEditProfileDialog_Closing;
+        PrimaryButtonClick -= ChooseProjectAndSetNameDialog_PrimaryButtonClick;
+        Closing -= ChooseProjectAndSetNameDialog_Closing;
     }
 
     /// <summary>
     /// Both checks always run, with no early return, so every invalid field shows its error at
     /// once. Setting Cancel keeps the dialog open.
     /// </summary>
-    private void CreateEditProfileDialog_PrimaryButtonClick(ContentDialog sender, ContentDialogButtonClickEventArgs args)
+    private void ChooseProjectAndSetNameDialog_PrimaryButtonClick(ContentDialog sender, ContentDialogButtonClickEventArgs args)
     {
         if (_dataContext.SelectedProject == null)
         {
