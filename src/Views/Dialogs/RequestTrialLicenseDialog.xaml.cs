@@ -40,7 +40,7 @@ namespace TelleBex.Views.Dialogs
 
         private void CommonInit()
         {
-            // Yes, this is a truly ridiculous hack to fix a horrible bug with ContentDialog in MW4U.
+            // Yes, this is a truly ridiculous hack to fix a horrible bug with ContentDialog in ModernWpfUI.
             // Basically ContentDialog doesn't properly handle the fact that of taking into account the title bar height.
             Margin = new Thickness(0, TitleBar.GetHeight(Application.Current.MainWindow), 0, 0);
         }
