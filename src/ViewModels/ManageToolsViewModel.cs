@@ -198,9 +198,8 @@ namespace TelleBex.ViewModels
         private async void UninstallDotnetTool(Models.DotnetTool tool)
         {
             string msg = $"Are you sure you want to uninstall the tool {tool.PackageID}?";
-            // ShowDialog returning default is treated as the confirm button; any other result
-            // cancels.
-            if (await Helpers.SharedAPIUtilities.ShowDialog(new Views.Dialogs.AreYouSureDialog("Warning!", msg, "OK", "Cancel")) == default)
+            // Only the confirm button goes ahead; any other result cancels.
+            if (await Helpers.SharedAPIUtilities.ShowDialog(new Views.Dialogs.AreYouSureDialog("Warning!", msg, "OK", "Cancel")) == Enums.DialogResult.PrimaryAction)
             {
                 this.ActionText = "Uninstalling tool...";
                 this.IsRunningAction = true;
@@ -238,7 +237,7 @@ namespace TelleBex.ViewModels
                 PackageName = tool.PackageID
             };
 
-            if (await Helpers.SharedAPIUtilities.ShowDialog(new Views.Dialogs.InstallUpdateToolDialog(viewModel)) == default)
+            if (await Helpers.SharedAPIUtilities.ShowDialog(new Views.Dialogs.InstallUpdateToolDialog(viewModel)) == Enums.DialogResult.PrimaryAction)
             {
                 this.ActionText = "Updating tool...";
                 this.IsRunningAction = true;
@@ -311,7 +310,7 @@ namespace TelleBex.ViewModels
         private async void RemoveToolsFolder(string folder)
         {
             string msg = $"Are you sure you want to remove the folder {folder} and uninstall all tools it contains?";
-            if (await Helpers.SharedAPIUtilities.ShowDialog(new Views.Dialogs.AreYouSureDialog("Warning!", msg, "OK", "Cancel")) == default)
+            if (await Helpers.SharedAPIUtilities.ShowDialog(new Views.Dialogs.AreYouSureDialog("Warning!", msg, "OK", "Cancel")) == Enums.DialogResult.PrimaryAction)
             {
                 this.ActionText = "Removing tools folder and uninstalling tools...";
                 this.IsRunningAction = true;
@@ -371,7 +370,7 @@ namespace TelleBex.ViewModels
             ViewModels.Dialogs.InstallUpdateToolDialogViewModel viewModel = new ViewModels.Dialogs.InstallUpdateToolDialogViewModel(false);
             viewModel.PackageName = packageID ?? "";
 
-            if (await Helpers.SharedAPIUtilities.ShowDialog(new Views.Dialogs.InstallUpdateToolDialog(viewModel)) == default)
+            if (await Helpers.SharedAPIUtilities.ShowDialog(new Views.Dialogs.InstallUpdateToolDialog(viewModel)) == Enums.DialogResult.PrimaryAction)
             {
                 this.ActionText = "Installing tool...";
                 this.IsRunningAction = true;
@@ -417,7 +416,7 @@ namespace TelleBex.ViewModels
             // AvailableTools, so both lists must keep the same order while the dialog is open.
             ViewModels.Dialogs.RunToolDialogViewModel viewModel = new ViewModels.Dialogs.RunToolDialogViewModel(AvailableTools.ToList());
 
-            if (await Helpers.SharedAPIUtilities.ShowDialog(new Views.Dialogs.RunToolDialog(viewModel)) == default)
+            if (await Helpers.SharedAPIUtilities.ShowDialog(new Views.Dialogs.RunToolDialog(viewModel)) == Enums.DialogResult.PrimaryAction)
             {
                 // An index outside the range, for example -1 when nothing is selected, cancels
                 // without running anything.

@@ -116,9 +116,8 @@ namespace TelleBex.ViewModels {
         }
         public async void UpdateAllDotnetWorkloads() {
             var response = await SharedAPIUtilities.ShowDialog(new AreYouSureDialog("Warning!", "Are you sure you want to update all installed workloads?"));
-            // A result of 0 is treated as the confirming button. Any other result cancels with no
-            // change.
-            if ((int)response == 0) {
+            // Only the confirming button goes ahead. Any other result cancels with no change.
+            if (response == DialogResult.PrimaryAction) {
                 IsRunningAction = true;
                 ActionText = "Updating all installed workloads...";
                 // The update result is ignored, and installed flags are not refreshed afterwards.
@@ -132,7 +131,7 @@ namespace TelleBex.ViewModels {
         }
         public async void RepairAllDotnetWorkloads() {
             var response = await SharedAPIUtilities.ShowDialog(new AreYouSureDialog("Warning!", "Are you sure you want to reinstall/repair all installed workloads?"));
-            if ((int)response == 0) { //yes, repair
+            if (response == DialogResult.PrimaryAction) { //yes, repair
                 IsRunningAction = true;
                 ActionText =  "Repairing all installed workloads...";
                 await CommandRunner.RunDotnetCommand(new WorkloadCmd {
@@ -158,7 +157,7 @@ namespace TelleBex.ViewModels {
         /// </summary>
         public async void UninstallDotnetWorkload(DotnetWorkload workload) {
             var response = await SharedAPIUtilities.ShowDialog(new AreYouSureDialog("Warning!", "Are you sure you want to delete the " + workload.WorkloadID + " workload?"));
-            if ((int)response == 0) { //yes, remove workload
+            if (response == DialogResult.PrimaryAction) { //yes, remove workload
                 IsRunningAction = true;
                 ActionText = "Removing workload: " + workload.WorkloadID + "...";
                 var result = await CommandRunner.RunDotnetCommand(new WorkloadCmd {
