@@ -368,12 +368,10 @@ namespace TelleBex.ViewModels
                 //if it hasn't been added already, add it
                 if(alreadyExists == null)
                 {
-                    // Despite its name, this variable holds the selected project file path, not a
-                    // directory.
-                    string fileParentDirectory = files[0];
+                    string projectFilePath = files[0];
 
                     //load the project and add it to the list
-                    var project = new DotnetProject(fileParentDirectory);
+                    var project = new DotnetProject(projectFilePath);
 
                     //get the subprojects this project has
                     await project.LoadSubprojects();
@@ -507,12 +505,12 @@ namespace TelleBex.ViewModels
         private async void RemoveProject(DotnetProject project)
         {
             //for warning
-            var dialogFactory = new AreYouSureDialog("Warning!",
+            var dialog = new AreYouSureDialog("Warning!",
                 string.Format("Are you sure you want to remove the project {0}? All saved profiles and settings will be removed!", project.Name),
                 "OK", "Cancel");
 
             //warn about removal
-            var result = await SharedAPIUtilities.ShowDialog(dialogFactory);
+            var result = await SharedAPIUtilities.ShowDialog(dialog);
 
             // Only the primary button proceeds. Cancel or dismissing the dialog leaves everything
             // unchanged.

@@ -332,14 +332,14 @@ namespace TelleBex.ViewModels.ProjectTabs
             if (doRemovePackage)
             {
                 //run the remove package command
-                var addPackageResponse = await CommandRunner.RunDotnetCommand(new RemovePackageCmd()
+                var removePackageResponse = await CommandRunner.RunDotnetCommand(new RemovePackageCmd()
                 {
                     ProjectPath = Project.FilePath,
                     PackageName = package.Name
                 });
 
                 //if it succeeded, remove the package from the list
-                if (addPackageResponse.DidSucceed)
+                if (removePackageResponse.DidSucceed)
                 {
                     // The row is removed locally without reloading the list, and the follow-up
                     // restore's result is ignored. IsRunningAction is never set during removal.
