@@ -271,16 +271,16 @@ namespace TelleBex.ViewModels
                 Helpers.SharedAPIUtilities.ShowLicenseDialog();
                 return;
             }
-            string? foldeName = await Helpers.FileUtilities.SelectFolder(Helpers.SharedAPIUtilities.AppWindow, "", true, System.Environment.SpecialFolder.Personal);
+            string? folderName = await Helpers.FileUtilities.SelectFolder(Helpers.SharedAPIUtilities.AppWindow, "", true, System.Environment.SpecialFolder.Personal);
             // Blank choices and folders already listed are ignored, so the same folder is never
             // loaded twice. The comparison is an exact string match, so a path differing only in
             // case or a trailing separator counts as new.
-            if (!string.IsNullOrWhiteSpace(foldeName) && !ToolLocations.Contains(foldeName))
+            if (!string.IsNullOrWhiteSpace(folderName) && !ToolLocations.Contains(folderName))
             {
                 this.ActionText = "Adding tools folder...";
                 this.IsRunningAction = true;
 
-                this.ToolLocations.Add(foldeName);
+                this.ToolLocations.Add(folderName);
                 // The settings store a StringCollection, so the whole list is copied and saved
                 // again after every change.
                 System.Collections.Specialized.StringCollection col = new System.Collections.Specialized.StringCollection();
@@ -288,7 +288,7 @@ namespace TelleBex.ViewModels
                 Properties.Settings.Default.ToolLocations = col;
                 Properties.Settings.Default.Save();
 
-                var localTools = await Models.DotnetTool.LoadTools(false, foldeName);
+                var localTools = await Models.DotnetTool.LoadTools(false, folderName);
                 var newTools = AvailableTools.ToList();
                 newTools.AddRange(localTools);
                 // Only the new folder is loaded and merged; a full ReloadTools is not needed.

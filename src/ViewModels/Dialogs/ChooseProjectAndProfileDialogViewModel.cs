@@ -24,9 +24,9 @@ namespace TelleBex.ViewModels.Dialogs {
         /// </summary>
         public async Task Initialize() {
             var projects = new List<DotnetProject>();
-            var inputProjeccts = _projectListGrabber?.GetProjectList();
-            if (inputProjeccts != null) {
-                foreach (var project in inputProjeccts) {
+            var inputProjects = _projectListGrabber?.GetProjectList();
+            if (inputProjects != null) {
+                foreach (var project in inputProjects) {
                     // Only subprojects are listed, never the top-level projects themselves.
                     foreach (var subProject in project.Subprojects) {
                         await subProject.LoadProfiles();

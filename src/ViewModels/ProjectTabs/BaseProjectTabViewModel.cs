@@ -57,10 +57,10 @@ namespace TelleBex.ViewModels.ProjectTabs
                 {
                     if (this is IProjectTabItem item1)
                     {
-                        var projecPath = item1.Project.FilePath;
+                        var projectPath = item1.Project.FilePath;
                         // The path is made relative to the project file path itself, not to its
                         // folder.
-                        option.Value = Utilities.MakeRelativePath(projecPath, selectedFolder);
+                        option.Value = Utilities.MakeRelativePath(projectPath, selectedFolder);
                     }
                     else
                     {
@@ -78,8 +78,8 @@ namespace TelleBex.ViewModels.ProjectTabs
                 {
                     if (this is IProjectTabItem item1)
                     {
-                        var projecPath = item1.Project.FilePath;
-                        option.Value = Utilities.MakeRelativePath(projecPath, result.SelectedFiles[0]);
+                        var projectPath = item1.Project.FilePath;
+                        option.Value = Utilities.MakeRelativePath(projectPath, result.SelectedFiles[0]);
                     }
                     else
                     {
