@@ -314,9 +314,9 @@ namespace TelleBex.ViewModels.Dialogs {
         public ICommand SearchForPackage => new RelayCommand(SearchNuGetTemplates);
         public ICommand LoadVersions => new RelayCommand(LoadVersionsForPackage);
         public ICommand ChooseFilePath => new RelayCommand(ShowTemplatePackFolderPicker);
-        public ICommand ChoosePackageFromSearch => new RelayCommand<NuGetPackageInfo>(new Action<NuGetPackageInfo>(info=> {
+        public ICommand ChoosePackageFromSearch => new RelayCommand<NuGetPackageInfo>(info=> {
             ChooseTemplateFromSearch(info);
-        })); 
+        }); 
         #endregion
 
         #region Private Methods
