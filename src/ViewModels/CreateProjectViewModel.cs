@@ -22,8 +22,7 @@ internal class CreateProjectViewModel : BaseViewModel, IProjectTabItem
 		ParentSolution = parentSolution;
 		if (this.ParentSolution is not null)
 		{
-			string solFolder = System.IO.Path.GetDirectoryName(this.ParentSolution.FilePath);
-			this.DirectoryLocation = solFolder + System.IO.Path.DirectorySeparatorChar;
+			this.DirectoryLocation = System.IO.Path.GetDirectoryName(this.ParentSolution.FilePath) + System.IO.Path.DirectorySeparatorChar;
 		}
 		this._createdProjectHandler = createdProjectHandler;
 		this.ShouldOverwrite = false;
@@ -46,8 +45,7 @@ internal class CreateProjectViewModel : BaseViewModel, IProjectTabItem
 			this.HasInitialized = true;
 			this.IsLoadingProjectTypes = true;
 			this.IsRunningAction = true;
-			var templates = await DotnetTemplate.GetAvailableTemplates(TemplateType.Project, true);
-			this.ProjectTemplates = templates;
+			this.ProjectTemplates = await DotnetTemplate.GetAvailableTemplates(TemplateType.Project, true);
 			this.IsLoadingProjectTypes = false;
 			this.IsRunningAction = false;
 			// Reassigning the index after the templates arrive makes its setter fill the languages
@@ -248,10 +246,9 @@ internal class CreateProjectViewModel : BaseViewModel, IProjectTabItem
 
 	public async void ShowLocationPicker()
 	{
-		var window = SharedAPIUtilities.AppWindow;
 		// With a parent solution the picker starts in the solution's folder; otherwise it starts
 		// from the personal folder.
-		var folderPath = await FileUtilities.SelectFolder(window, this.ParentSolution is null ? "" : System.IO.Path.GetDirectoryName(this.ParentSolution.FilePath) + System.IO.Path.DirectorySeparatorChar, 
+		var folderPath = await FileUtilities.SelectFolder(SharedAPIUtilities.AppWindow, this.ParentSolution is null ? "" : System.IO.Path.GetDirectoryName(this.ParentSolution.FilePath) + System.IO.Path.DirectorySeparatorChar, 
 			this.ParentSolution is null, Environment.SpecialFolder.Personal);
 		if (!string.IsNullOrWhiteSpace(folderPath))
 		{
@@ -263,10 +260,9 @@ internal class CreateProjectViewModel : BaseViewModel, IProjectTabItem
 		// The name is trimmed before validation and is also used as the output folder and file
 		// name.
 		this.ProjectName = this.ProjectName.Trim();
-		string nameErrorMsg = "Project name cannot be blank";
 		if (string.IsNullOrWhiteSpace(this.ProjectName))
 		{
-			await SharedAPIUtilities.ShowErrorMessage("Error!", nameErrorMsg, "OK");
+			await SharedAPIUtilities.ShowErrorMessage("Error!", "Project name cannot be blank", "OK");
 		}
 		else if (!Directory.Exists(this.DirectoryLocation))
 		{
@@ -301,7 +297,7 @@ internal class CreateProjectViewModel : BaseViewModel, IProjectTabItem
 				// step is not checked.
 				if (this.ParentSolution is not null)
 				{
-					var res = await CommandRunner.RunDotnetCommand(new SlnCmd()
+					await CommandRunner.RunDotnetCommand(new SlnCmd()
 					{
 						FilePath = this.ParentSolution.FilePath,
 						CommandType = SlnCommandType.Add,

@@ -52,12 +52,10 @@ namespace TelleBex.ViewModels
             this.IsRunningAction = true;
 
             List<Models.DotnetTool> tools = new List<Models.DotnetTool>();
-            var globalTools = await Models.DotnetTool.LoadTools(true, "");
-            tools.AddRange(globalTools);
+            tools.AddRange(await Models.DotnetTool.LoadTools(true, ""));
             foreach (string loc in ToolLocations)
             {
-                var localTools = await Models.DotnetTool.LoadTools(false, loc);
-                tools.AddRange(localTools);
+                tools.AddRange(await Models.DotnetTool.LoadTools(false, loc));
             }
 
             // A new collection is assigned rather than filled in place, so the property-changed

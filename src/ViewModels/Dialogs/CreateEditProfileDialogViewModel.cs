@@ -4,7 +4,6 @@ using TelleBex.Models;
 using System;
 using System.IO;
 using System.Linq;
-using System.Windows;
 using System.Windows.Input;
 
 namespace TelleBex.ViewModels.Dialogs
@@ -177,11 +176,10 @@ namespace TelleBex.ViewModels.Dialogs
 
         private async void ShowFolderPickerForOutputDirectory()
         {
-            Window appWindow = SharedAPIUtilities.AppWindow;
             // With a parent solution the picker starts in the solution's folder, with a trailing
             // separator. Without one, the start path is "" and the flag passed next is true.
             string basePath = _project?.Parent == null ? "" : Path.GetDirectoryName(_project.Parent.FilePath) + Path.DirectorySeparatorChar;
-            string foundPath = await FileUtilities.SelectFolder(appWindow, basePath, _project?.Parent == null, Environment.SpecialFolder.Personal);
+            string foundPath = await FileUtilities.SelectFolder(SharedAPIUtilities.AppWindow, basePath, _project?.Parent == null, Environment.SpecialFolder.Personal);
 
             if (!string.IsNullOrWhiteSpace(foundPath))
             {

@@ -377,9 +377,8 @@ namespace TelleBex.ViewModels.ProjectTabs
 
         private async void ShowLocationPicker()
         {
-            var window = SharedAPIUtilities.AppWindow;
             var projectDirectory = Path.GetDirectoryName(Project.FilePath) + Path.DirectorySeparatorChar;
-            var selectedFolder = await FileUtilities.SelectFolder(window, projectDirectory, false, Environment.SpecialFolder.Desktop);
+            var selectedFolder = await FileUtilities.SelectFolder(SharedAPIUtilities.AppWindow, projectDirectory, false, Environment.SpecialFolder.Desktop);
             // An empty result means the picker was cancelled, and the current location is kept.
             if (!string.IsNullOrWhiteSpace(selectedFolder))
             {
@@ -419,7 +418,7 @@ namespace TelleBex.ViewModels.ProjectTabs
                     ShouldForce = ShouldOverwrite
                 };
                 // The command output isn't inspected. The busy flags are cleared either way.
-                var results = await CommandRunner.RunDotnetCommand(command);
+                await CommandRunner.RunDotnetCommand(command);
 
                 IsCreating = false;
                 IsRunningAction = false;
