@@ -218,9 +218,9 @@ namespace TelleBex.ViewModels.ProjectTabs
 
             foreach (var item in _projectPackages)
             {
-                // "--" marks packages not yet matched, so the pass below can detect packages
-                // missing from the outdated results.
-                item.LatestVersion = "--";
+                // NO_LATEST_VERSION_AVAILABLE marks packages not yet matched, so the pass below can
+                // detect packages missing from the outdated results.
+                item.LatestVersion = ProjectPackage.NO_LATEST_VERSION_AVAILABLE;
             }
 
             //load outdated packages
@@ -238,7 +238,7 @@ namespace TelleBex.ViewModels.ProjectTabs
 
             foreach (var item in _projectPackages)
             {
-                if(item.LatestVersion == "--")
+                if(item.LatestVersion == ProjectPackage.NO_LATEST_VERSION_AVAILABLE)
                 {
                     // A package missing from the outdated list is treated as current, so its
                     // latest version shows the resolved version.
